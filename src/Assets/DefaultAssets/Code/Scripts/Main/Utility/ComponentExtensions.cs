@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Linq;
+
+public static class ComponentExtensions
+{
+
+	/// <summary>
+	/// コンポーネントの子を取得する
+	/// </summary>
+	/// <param name="self">gameObject</param>
+	/// <param name="includeInactive">非activeも含むか</param>
+	/// <returns>子のGameObject</returns>
+	public static GameObject[] GetChildren(this Component self, bool includeInactive = false)
+	{
+		return self.GetComponentsInChildren<Transform>(includeInactive)
+			.Where(c => c != self.transform)
+				.Select(c => c.gameObject).ToArray();
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class tk2dSpriteLocalizer : tk2dLocalizer {
+}
