@@ -1,0 +1,66 @@
+// Stand-in for UnityEngine.Input: keys and touches as the player's script presses them (one frame down, the next up).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2 }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> sKeysDown = new HashSet<KeyCode>();
+        internal static readonly List<Touch> sTouches = new List<Touch>();
+
+        public static bool GetKeyDown(KeyCode key) { return sKeysDown.Contains(key); }
+        public static bool GetKey(KeyCode key) { return sKeysDown.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static int touchCount { get { return sTouches.Count; } }
+        public static Touch[] touches { get { return sTouches.ToArray(); } }
+        public static Touch GetTouch(int index) { return sTouches[index]; }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static Vector3 mousePosition { get { return sTouches.Count > 0 ? (Vector3)sTouches[0].position : Vector3.zero; } }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && sTouches.Any(t => t.phase == TouchPhase.Began); }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && sTouches.Any(t => t.phase == TouchPhase.Ended); }
+        public static bool GetMouseButton(int button) { return button == 0 && sTouches.Count > 0; }
+
+        internal static void EndFrame() { sKeysDown.Clear(); }
+        internal static void Reset() { sKeysDown.Clear(); sTouches.Clear(); StandIn.PlayerInput.Reset(); }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>The player's hand on the device: keys for one frame, and a finger on an object (its collider is what a raycast hits).</summary>
+    public static class PlayerInput
+    {
+        /// <summary>The object under the finger while a touch lasts; raycasts hit its collider.</summary>
+        public static GameObject TouchedObject { get; private set; }
+
+        public static void PressKey(KeyCode key) { Input.sKeysDown.Add(key); }
+
+        /// <summary>Sets this frame's touch (one finger), or none.</summary>
+        public static void SetTouch(GameObject target, Vector2 position, Vector2 delta, TouchPhase phase)
+        {
+            TouchedObject = target;
+            Input.sTouches.Clear();
+            Input.sTouches.Add(new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime });
+        }
+        public static void ClearTouch() { Input.sTouches.Clear(); TouchedObject = null; }
+        internal static void Reset() { TouchedObject = null; }
+    }
+}

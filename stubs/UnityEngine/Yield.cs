@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine's yield instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame, ...), AsyncOperation and ResourceRequest.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour mOwner;
+        internal IEnumerator mRoot;
+        internal string mMethodName;
+        internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+        internal object mWait;
+        internal int mWaitFrame;
+        internal float mWaitUntil;
+        internal bool mWaitedAtEnd;
+        internal bool mDone;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float mSeconds;
+        public WaitForSeconds(float seconds) { mSeconds = seconds; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        public float waitTime;
+        private float mUntil = -1f;
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (mUntil < 0f) mUntil = Time.realtimeSinceStartup + waitTime;
+                if (Time.realtimeSinceStartup + 1e-5f < mUntil) return true;
+                mUntil = -1f;
+                return false;
+            }
+        }
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> mPredicate;
+        public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
+        public override bool keepWaiting { get { return !mPredicate(); } }
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> mPredicate;
+        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
+        public override bool keepWaiting { get { return mPredicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; } = true;
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public bool allowSceneActivation { get; set; } = true;
+    }
+    public sealed class ResourceRequest : AsyncOperation
+    {
+        internal Object mAsset;
+        public Object asset { get { return mAsset; } }
+    }
+}
