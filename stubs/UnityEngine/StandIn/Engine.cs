@@ -27,12 +27,16 @@ namespace UnityEngine.StandIn
         /// <summary>Physics step hooks (Rigidbody motion), run once per fixed step.</summary>
         public static event Action PhysicsStep;
         public static string ActiveSceneName { get; private set; } = "";
+        private static readonly List<Action> sPosted = new List<Action>();
+
+        /// <summary>Runs an action on the main loop at the start of the next frame (an SDK's callbacks come this way).</summary>
+        public static void Post(Action action) { sPosted.Add(action); }
 
         /// <summary>Forgets every object and timer: a fresh start for the player or a test.</summary>
         public static void Reset()
         {
             foreach (GameObject r in sRoots) foreach (GameObject g in AllDescendants(r)) { g.mDestroyed = true; foreach (Component c in g.mComponents) c.mDestroyed = true; }
-            sRoots.Clear(); sDestroyQueue.Clear(); sPendingScene = null; sFixedAccumulator = 0f;
+            sRoots.Clear(); sDestroyQueue.Clear(); sPosted.Clear(); sPendingScene = null; sFixedAccumulator = 0f;
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
@@ -238,6 +242,11 @@ namespace UnityEngine.StandIn
         public static void Frame()
         {
             Time.BeginFrame(STEP);
+            foreach (Action a in sPosted.ToArray())
+            {
+                sPosted.Remove(a);
+                try { a(); } catch (Exception e) { ReportException(e); }
+            }
 
             RunStarts();
             sFixedAccumulator += Time.deltaTime;
