@@ -45,7 +45,7 @@ public class Scene_Blank : MonoBehaviour
         
         
         // Mainシーンへ移行
-        SceneManager.LoadScene("Scene_BaseBall");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Scene_BaseBall");
 
         yield break;
     }

@@ -118,7 +118,7 @@ public class OnlineProfile : MonoBehaviour
 			return;
 		}
 
-		if(PlayerPrefs.GetInt(Scene_Online.DEFINE_SIGN_UP, 0) == 1)
+		if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_SIGN_UP, 0) == 1)
 		{
 			sceneOnline.myData.tactics		= SingletonCustom<NiftyNetwork>.Instance.myData.tactics;
 			sceneOnline.myData.achieve1		= SingletonCustom<NiftyNetwork>.Instance.myData.achieve1;
@@ -133,9 +133,9 @@ public class OnlineProfile : MonoBehaviour
 		}
 		else
 		{
-			Debug.Log("登録したかどうか " + PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1));
+			Debug.Log("登録したかどうか " + PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1));
 
-			if(PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 1)
+			if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 1)
 			{
 				sceneOnline.ToMain(0.5f);
 			}
@@ -149,7 +149,7 @@ public class OnlineProfile : MonoBehaviour
 	//編集の確認を行います
 	private bool CheckEdit()
 	{
-		if(firstSignUpFlg == true || PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
+		if(firstSignUpFlg == true || PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
 		{
 			editOkFlg = true;
 			return editOkFlg;
@@ -206,7 +206,7 @@ public class OnlineProfile : MonoBehaviour
 		}
 		else
 		{
-			if(firstSignUpFlg == true || PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
+			if(firstSignUpFlg == true || PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
 			{
 				sceneOnline.editableDialog.Show(OnlineEditableDialog.DIALOG_TYPE.EDITABLE_EDIT_FIRST_CHECK);
 				Interactable(false);
@@ -243,7 +243,7 @@ public class OnlineProfile : MonoBehaviour
 		}
 		else
 		{
-			if(PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 1)
+			if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 1)
 			{
 				UpdateData();
 			}
@@ -308,7 +308,7 @@ public class OnlineProfile : MonoBehaviour
 		Invoke("ShowInvoke", 0.5f);
 		sceneOnline.StateTypeBefore	= sceneOnline.StateType;
 		sceneOnline.StateType		= Scene_Online.STATE_TYPE.PROFILE;
-		if(PlayerPrefs.GetInt(Scene_Online.DEFINE_SIGN_UP, 0) == 0)
+		if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_SIGN_UP, 0) == 0)
 		{
 			firstSignUpFlg = true;
 			onlineMain.CheckAchieve(true);
@@ -359,7 +359,7 @@ public class OnlineProfile : MonoBehaviour
 		sceneOnline.myData.teamData			= SchoolData.ConvertServerHumanDatas(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
 		sceneOnline.myData.uniformNo		= SchoolData.GetUniformNo(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
 
-		if(PlayerPrefs.GetInt(Scene_Online.DEFINE_SIGN_UP, 0) == 0)
+		if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_SIGN_UP, 0) == 0)
 		{
 			sceneOnline.myData.address			= PlayerPrefs.GetInt("PREF_TEMP_ADRESS", UnityEngine.Random.Range(0, OnlineUserData.AddressList.Length));
 			sceneOnline.myData.foundationDay	= PlayerPrefs.GetInt("PREF_TEMP_FOUNDATION_DAY", UnityEngine.Random.Range(1900, 2001));
@@ -379,7 +379,7 @@ public class OnlineProfile : MonoBehaviour
 					&& SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.BAT_SELECT) && SingletonCustom<SceneManager>.Instance.CheckBeforePrevScene(SceneManager.SceneType.ONLINE_BATTLE))
 				|| (sceneOnline.StateTypeBefore != Scene_Online.STATE_TYPE.MAIN
 					&& SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.UNIFORM_SELECT) && SingletonCustom<SceneManager>.Instance.CheckBeforePrevScene(SceneManager.SceneType.ONLINE_BATTLE))
-				|| PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
+				|| PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
 			{
 				sceneOnline.myData.address			= PlayerPrefs.GetInt("PREF_TEMP_ADRESS", UnityEngine.Random.Range(0, OnlineUserData.AddressList.Length));
 				sceneOnline.myData.foundationDay	= PlayerPrefs.GetInt("PREF_TEMP_FOUNDATION_DAY", UnityEngine.Random.Range(1900, 2001));
@@ -390,7 +390,7 @@ public class OnlineProfile : MonoBehaviour
 				sceneOnline.myData.noBattle			= PlayerPrefs.GetInt("PREF_TEMP_NO_BATTLE", 0);
 			}
 
-			if(PlayerPrefs.GetInt(Scene_Online.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
+			if(PlayerPrefs.GetInt(NiftyNetwork.DEFINE_CHANGE_WEEK_SIGN_UP, 1) == 0)
 			{
 				Debug.Log("再登録画面");
 
@@ -494,7 +494,7 @@ public class OnlineProfile : MonoBehaviour
 																	sceneOnline.myData.noBattle,
 																	(_data) =>
    		{
-   			if(_data.result == NiftyNetwork.RESULT_TYPE.FAILED)
+   			if(_data.result == NiftyNetwork.RESULT.FALSE)
 			{
    				sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
 				return;
@@ -541,7 +541,7 @@ public class OnlineProfile : MonoBehaviour
 		SingletonCustom<NiftyNetwork>.Instance.CallUpdateUserData(workNickNameFlg,
 																	(_data) =>
         {
-    		if(_data.result == NiftyNetwork.RESULT_TYPE.FAILED)
+    		if(_data.result == NiftyNetwork.RESULT.FALSE)
 			{
    				sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
 				return;
@@ -591,7 +591,7 @@ public class OnlineProfile : MonoBehaviour
 
 		SingletonCustom<NiftyNetwork>.Instance.CallNewUserData((_data) =>
     	{
-    		if(_data.result == NiftyNetwork.RESULT_TYPE.FAILED)
+    		if(_data.result == NiftyNetwork.RESULT.FALSE)
 			{
    				sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
 				return;

@@ -13,7 +13,11 @@ namespace UnityEngine
         private string mName = "";
         internal bool mDestroyed;
 
-        public string name { get { return mName; } set { mName = value ?? ""; } }
+        public string name
+        {
+            get { return this is Component c && c.mGameObject != null ? c.mGameObject.name : mName; }
+            set { if (this is Component c && c.mGameObject != null) c.mGameObject.name = value; else mName = value ?? ""; }
+        }
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return mInstanceId; }
         internal Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.mInstanceId = sNextId++; return o; }

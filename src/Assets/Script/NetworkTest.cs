@@ -80,7 +80,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallTime(new NiftyNetwork.CallBackData((NiftyNetwork.ReturnData _data) =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -115,7 +115,7 @@ public class NetworkTest : MonoBehaviour
             0,
             new NiftyNetwork.CallBackData((NiftyNetwork.ReturnData _data)=> 
             {
-                if (_data.result == NiftyNetwork.RESULT.FAIL)
+                if (_data.result == NiftyNetwork.RESULT.FALSE)
                 {
                     Debug.Log("通信失敗");
                     return;
@@ -143,7 +143,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallLogin(new NiftyNetwork.CallBackData((NiftyNetwork.ReturnData _data)=>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -171,7 +171,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallTakeOver(takeOverId, new NiftyNetwork.CallBackData((NiftyNetwork.ReturnData _data) =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -198,7 +198,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallUpdateUserData(true, new NiftyNetwork.CallBackData(_data =>
          {
-             if (_data.result == NiftyNetwork.RESULT.FAIL)
+             if (_data.result == NiftyNetwork.RESULT.FALSE)
              {
                  Debug.Log("通信失敗");
                  return;
@@ -210,7 +210,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallFindRival(new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -222,7 +222,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallFindRivalCompetition(NiftyNetwork.COMPETITION.NATIONAL, new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -241,7 +241,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallBattleResult(battleResult, 0, 0, 0, 0, 0, 0, new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -254,7 +254,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallGetProfileRanking(new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -274,7 +274,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallGetWeeklyRanking(NiftyNetwork.RANKING_KIND.WIN, false, new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -295,7 +295,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallRewardCheck(new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;
@@ -311,7 +311,7 @@ public class NetworkTest : MonoBehaviour
     {
         SingletonCustom<NiftyNetwork>.Instance.CallNewUserData(new NiftyNetwork.CallBackData(_data =>
         {
-            if (_data.result == NiftyNetwork.RESULT.FAIL)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 return;

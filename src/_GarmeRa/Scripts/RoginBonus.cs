@@ -86,7 +86,7 @@ public class RoginBonus : MonoBehaviour {
     /// 時間通信終了
     /// </summary>
     public void CallbackTime(NiftyNetwork.ReturnData _data){
-        if(_data.result == NiftyNetwork.NETWORK_RESULT.FAILURE){
+        if(_data.result == NiftyNetwork.RESULT.FALSE){
             SingletonCustom<SceneManager>.Instance.CloseComplete();
             if(callBackEndProcess != null){
                 callBackEndProcess();

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
-using Es.InkPainter;
 using System;
-using UnityEngine.AI;
 
 public class MiniGameBallManager : SingletonCustom<MiniGameBallManager>
 {

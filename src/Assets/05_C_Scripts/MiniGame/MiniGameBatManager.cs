@@ -1,4 +1,3 @@
-using Es.InkPainter;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

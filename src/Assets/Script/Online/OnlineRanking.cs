@@ -83,7 +83,7 @@ public class OnlineRanking : MonoBehaviour {
         SingletonCustom<NiftyNetwork>.Instance.CallGetWeeklyRanking(rankingType, thisWeekFlg,
             delegate(NiftyNetwork.ReturnData _weeklyRankData)
             {
-                if (_weeklyRankData.result == NiftyNetwork.Result.FALSE && flgFalse == false)
+                if (_weeklyRankData.result == NiftyNetwork.RESULT.FALSE && flgFalse == false)
                 {
                     sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.TITLE);
                     Debug.Log("***通信失敗***");
@@ -131,7 +131,7 @@ public class OnlineRanking : MonoBehaviour {
         SingletonCustom<NiftyNetwork>.Instance.CallGetProfileRanking(
             delegate(NiftyNetwork.ReturnData _data)
             {
-                if (_data.result == NiftyNetwork.Result.FALSE)
+                if (_data.result == NiftyNetwork.RESULT.FALSE)
                 {
                     sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
 

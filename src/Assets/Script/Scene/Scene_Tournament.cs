@@ -179,7 +179,7 @@ public class Scene_Tournament : MonoBehaviour {
 
 		SingletonCustom<NiftyNetwork>.Instance.CallFindRivalCompetition(NiftyNetwork.COMPETITION.PREFECTURAL, (NiftyNetwork.ReturnData _data) => {
 
-			if (_data.result == NiftyNetwork.CALL_RESULT.FAILED) {
+			if (_data.result == NiftyNetwork.RESULT.FALSE) {
 
 				Debug.Log("通信失敗");
 

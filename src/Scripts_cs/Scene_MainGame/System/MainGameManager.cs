@@ -1053,7 +1053,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             ScoreManager.Instance.GetStruckOutNum(false),
             new NiftyNetwork.CallBackData((NiftyNetwork.ReturnData _data) =>
                 {
-                    if (_data.result == NiftyNetwork.DATA_RESULT.SUCCEED || isFalse)
+                    if (_data.result == NiftyNetwork.RESULT.SUCCESS || isFalse)
                     {
                         if (isFalse)
                         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Define;
 
 /// <summary>
 /// バットの判定を行う処理

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Define;
 
 /// <summary>
 /// ボールがバウンドした位置を差し示す処理

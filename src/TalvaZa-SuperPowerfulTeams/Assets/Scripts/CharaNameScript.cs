@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using Define;
 
 /// <summary>
 /// キャラの名前を持つオブジェクトに貼り付ける処理

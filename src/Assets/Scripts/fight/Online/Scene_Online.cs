@@ -63,7 +63,7 @@ public class Scene_Online : StateBaseClass
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ONLINE_BATTLE);
 		SingletonCustom<NiftyNetwork>.Instance.CallTime(delegate(NiftyNetwork.ReturnData _data)
 		{
-			if (_data.result == NiftyNetwork.RESULT.FAILED)
+			if (_data.result == NiftyNetwork.RESULT.FALSE)
 			{
 				Debug.Log("通信失敗");
 				accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.TITLE);
@@ -163,7 +163,7 @@ public class Scene_Online : StateBaseClass
 			{
 				SingletonCustom<NiftyNetwork>.Instance.CallLogin(delegate(NiftyNetwork.ReturnData _data)
 				{
-					if (_data.result == NiftyNetwork.RESULT.FAILED)
+					if (_data.result == NiftyNetwork.RESULT.FALSE)
 					{
 						accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.TITLE);
 					}
@@ -186,7 +186,7 @@ public class Scene_Online : StateBaseClass
 		{
 			SingletonCustom<NiftyNetwork>.Instance.CallLogin(delegate(NiftyNetwork.ReturnData _data)
 			{
-				if (_data.result == NiftyNetwork.RESULT.FAILED)
+				if (_data.result == NiftyNetwork.RESULT.FALSE)
 				{
 					accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.TITLE);
 				}

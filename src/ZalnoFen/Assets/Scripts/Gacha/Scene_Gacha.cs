@@ -56,7 +56,7 @@ public class Scene_Gacha : StateBaseClass
     //-----------------------------------------------
     // コンポーネント
     //-----------------------------------------------
-    Fade fade;  //!< 画面遷移用のフェード
+    TransFade fade;  //!< 画面遷移用のフェード
 
     [SerializeField, Header("リザルト")]
     GachaResult result; //!< リザルト

@@ -102,7 +102,7 @@ public class BallCountManager : SingletonCustom<BallCountManager>
         SingletonCustom<RunnerManager>.Instance.AdvanceBaseFourBall();
         if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SINGLE))
         {
-            if (SingletonCustom<MainGameManager>.Instance.GetPlayerTurn(0) == MainGameManager.PlayerTurn.OFFENSIVE) //プレイヤーの攻撃ターンだったら
+            if (SingletonCustom<MainGameManager>.Instance.GetPlayerTurn(0) == MainGameManager.TurnType.OFFENSE) //プレイヤーの攻撃ターンだったら
             {
                 //カメラを選手が打ったバッター視点に変更する
                 SingletonCustom<MainGameManager>.Instance.MoveCamera(MainGameManager.CameraType.BATTER_BALL_HIT, /*_delay*/ 0, /*_time*/ 0.7f, iTween.EaseType.easeOutQuad);
@@ -120,7 +120,7 @@ public class BallCountManager : SingletonCustom<BallCountManager>
         }
         else
         {
-            if (SingletonCustom<MainGameManager>.Instance.GetPlayerTurn(0) == MainGameManager.PlayerTurn.OFFENSIVE) //プレイヤーの攻撃ターンだったら
+            if (SingletonCustom<MainGameManager>.Instance.GetPlayerTurn(0) == MainGameManager.TurnType.OFFENSE) //プレイヤーの攻撃ターンだったら
             {
                 //カメラを選手が打ったバッター視点に変更する
                 SingletonCustom<MainGameManager>.Instance.MoveCamera(MainGameManager.CameraType.BATTER_BALL_HIT, /*_delay*/ 0, /*_time*/ 0.7f, iTween.EaseType.easeOutQuad);
