@@ -261,7 +261,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 		}
 
 		//現在の学校番号取得
-		schoolNo = SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT );
+		schoolNo = SchoolData.GetSelectSchoolNo( 2 );
 
 		//学校編集一覧から来たとき・イニング選択から来たとき・ネット対戦から来たとき初期化
 		if ( SingletonCustom<SceneManager>.Instance.CheckPrevScene( SceneManager.SceneType.SCHOOL_EDIT_SELECT ) ||
@@ -344,7 +344,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 		isAnimationPulldown = false;
 
 		//イベントに使用しているとき・高校編集できない状態にする
-		if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) || SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) )
+		if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) || SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) )
 		{
 			schoolName.DisableFlg = true;
 
@@ -862,7 +862,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         }
 
         //ナショナル遠征で使っているなら
-        if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) )
+        if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) )
         {
             SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "イベント参加中のため" + System.Environment.NewLine + "選手名を変更できません" );
 
@@ -870,7 +870,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.BUTTON_COMMON, false, 0.0f, 1, 1, 0 );
         }
         //トーナメントに参加している
-        else if ( SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) )
+        else if ( SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) )
         {
             SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "イベント参加中のため" + System.Environment.NewLine + "選手名を変更できません" );
 
@@ -890,7 +890,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 		}
 
 		//ナショナル遠征で使っているなら
-		if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) )
+		if ( SchoolData.IsUseNationalExpedition( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) )
 		{
 			SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "イベント参加中のため" + System.Environment.NewLine + "学校名を変更できません" );
 
@@ -899,7 +899,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 		}
 
 		//トーナメントに参加している
-		else if ( SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( GAME_MODE.SCHOOL_EDIT ), SchoolData.DataType.OWN ) )
+		else if ( SchoolData.IsUseTournament( SchoolData.GetSelectSchoolNo( 2 ), SchoolData.DataType.OWN ) )
 		{
 			SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "イベント参加中のため" + System.Environment.NewLine + "学校名を変更できません" );
 

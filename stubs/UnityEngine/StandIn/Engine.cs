@@ -43,6 +43,7 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Reset();
             Application.Reset();
             PhysicsStep = null;
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
             ActiveSceneName = "";
         }
 

@@ -377,7 +377,7 @@ public class GachaResult : MonoBehaviour
 										        "islocal", true,	//	ローカル座標
 										        "easetype", iTween.EaseType.easeOutBounce		//	移動タイプ
 										        ));
-		if (sceneGacha.getBatDataColor != GameSaveData.BAT_COLOR_TYPE.NORMAL)
+		if (sceneGacha.getBatDataColor != GameSaveData.BAT_COLOR_TYPE.COLOR_0)
 		{
 
 			iTween.MoveTo(color, iTween.Hash(
@@ -485,7 +485,7 @@ public class GachaResult : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 
 
-			if (SingletonCustom<BatListManager>.Instance.GetBatData(sceneGacha.getBatDataNo).rarity >= GameSaveData.BAT_RARITY.RARE)
+			if (SingletonCustom<BatListManager>.Instance.GetBatData(sceneGacha.getBatDataNo).rarity >= GameDataParams.Rarity.RARE)
 			{
 				colorTemp = rareStar[1].color;
 				colorTemp.a = 0;
@@ -508,7 +508,7 @@ public class GachaResult : MonoBehaviour
 			}
 			yield return new WaitForSeconds(0.2f);
 
-			if (SingletonCustom<BatListManager>.Instance.GetBatData(sceneGacha.getBatDataNo).rarity >= GameSaveData.BAT_RARITY.SUPER_RARE)
+			if (SingletonCustom<BatListManager>.Instance.GetBatData(sceneGacha.getBatDataNo).rarity >= GameDataParams.Rarity.SUPER_RARE)
 			{
 				colorTemp = rareStar[2].color;
 				colorTemp.a = 0;
