@@ -20,5 +20,5 @@ public class tk2dCamera : MonoBehaviour
         }
     }
 
-    private void Awake() { Camera c = ScreenCamera; }
+    private void Awake() { _ = ScreenCamera; }
 }

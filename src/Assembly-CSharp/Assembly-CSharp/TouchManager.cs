@@ -182,7 +182,7 @@ public class TouchManager : SingletonCustom<TouchManager>
 	// tk2dカメラのカメラ
 	Camera GetCamera()
 	{
-		return mTk2dCamera.GetComponent<Camera>();
+		return mTk2dCamera.ScreenCamera;
 	}
 
 	// スクリーン座標からワールド座標へ

@@ -24,6 +24,10 @@ public class AdManager : MonoBehaviour
 		MIDDLE ,
 		TOP
 	}
+	// 表示タイミング(インタースティシャル・ネイティブ広告の番号)
+	public enum INTERSTITIAL_ID { START }
+	public enum NATIVE_ID { GAMESTART }
+	public static class AD_TIMING { public const int SCHOOL_EDIT = 0; }
 
 	private string IM_MEDIA_ID;							// imobileメディアID
 	private string IM_INTERSTITIAL_ID_0;				// スポットID インタースティシャル
@@ -409,7 +413,7 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	/// <param name="_pos"></param>
 	/// <param name="_show"></param>
-	public void ShowBanner( BANNER_POS _pos , bool _show )
+	public void ShowBanner( BANNER_POS _pos , bool _show = true )
 	{
 		if ( !IsAdActive () )
 		{
@@ -460,7 +464,7 @@ public class AdManager : MonoBehaviour
 	/// フルスクリーン広告
 	/// </summary>
 	/// <param name="_no"></param>
-	public void ShowFullScreen( int _no )
+	public void ShowFullScreen( int _no = 0 )
 	{
 		if ( !IsAdActive () )
 		{
@@ -620,7 +624,7 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	/// <param name="_no"></param>
 	/// <param name="_show"></param>
-	public void ShowNativeAd( int _no , bool _show = true )
+	public void ShowNativeAd( int _no = 0 , bool _show = true )
 	{
 		switch( _no )
 		{

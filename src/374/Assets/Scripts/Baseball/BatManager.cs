@@ -82,7 +82,7 @@ public class BatManager : SingletonCustom<BatManager>
         if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SINGLE))
         {
             //--------守備の時--------
-            if (mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.ATTACK) == MainGameManager.Turn.DEFENSE)
+            if (mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.OFFENSE) == MainGameManager.TurnType.OFFENSE)
             {
                 //-------タッチしたら回転させる------
                 SwingBat();
@@ -102,7 +102,7 @@ public class BatManager : SingletonCustom<BatManager>
         else
         {
             //--------守備の時--------
-            if (mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.ATTACK) == MainGameManager.Turn.DEFENSE)
+            if (mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.OFFENSE) == MainGameManager.TurnType.OFFENSE)
             {
                 //-------タッチしたら回転させる------
                 SwingBat();
@@ -149,10 +149,10 @@ public class BatManager : SingletonCustom<BatManager>
         //-------マルチプレイで攻撃側がタッチし、フィールド上に何もない時---
         if ((SingletonCustom<TouchManager>.Instance.CheckTouchDown(0) &&
              GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) == false &&
-             mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.ATTACK) == MainGameManager.Turn.DEFENSE &&
+             mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.OFFENSE) == MainGameManager.TurnType.OFFENSE &&
              SingletonCustom<TouchManager>.Instance.GetHitObj(0).collider == null) ||
              (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) == false &&
-                 mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.DEFENSE) == MainGameManager.Turn.DEFENSE) ||
+                 mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.DEFENSE) == MainGameManager.TurnType.OFFENSE) ||
              (SingletonCustom<TouchHelper>.Instance.CheckTouchDown(TouchHelper.TouchType.BOTTOM) &&
              GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) &&
              mainGameManager.GetNowOffencePlayerNo() == 0 &&
@@ -392,7 +392,7 @@ public class BatManager : SingletonCustom<BatManager>
     void OnTriggerEnter(Collider _col)
     {
         if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) == false &&
-           mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.DEFENSE) == MainGameManager.Turn.DEFENSE)
+           mainGameManager.GetPlayerTurn((int)MainGameManager.TurnType.DEFENSE) == MainGameManager.TurnType.OFFENSE)
         {
             //-------球が入ってきた時--------
             if (_col.gameObject.tag == BallManager.TAG_BALL)

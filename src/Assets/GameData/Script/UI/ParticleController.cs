@@ -37,7 +37,6 @@ public class ParticleController : MonoBehaviour
 		IsSimulateActive = false;
 		Particle.Stop();
 		Particle.Clear();
-		Particle.time = 0.0f;
 	}
 
 	void Update()
