@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool mActiveSelf = true;
         internal bool mInScene;        // false for prefabs (Resources) until instantiated
         internal bool mDontDestroy;
+        internal GameObject mBatchRoot;  // the root of the prefab (or scene) this object entered the scene with
         private string mTag = "Untagged";
 
         public GameObject() : this("New Game Object") { }

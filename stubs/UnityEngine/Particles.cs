@@ -35,6 +35,12 @@ namespace UnityEngine
             }
         }
         public void Clear(bool withChildren = true) { foreach (ParticleSystem p in Family(withChildren)) p.mParticles = new Particle[0]; }
+        /// <summary>Advances the system by t seconds (restart: from the beginning, cleared first); nothing is drawn.</summary>
+        public void Simulate(float t, bool withChildren, bool restart)
+        {
+            if (restart) Clear(withChildren);
+            foreach (ParticleSystem p in Family(withChildren)) p.mPlaying = true;
+        }
 
         public int GetParticles(Particle[] particles)
         {

@@ -69,21 +69,22 @@ namespace UnityEngine.StandIn
         /// <summary>Puts prefab-built roots into the scene: every field filled first, then Awake/OnEnable for each.</summary>
         public static void LoadRoots(params GameObject[] roots)
         {
-            foreach (GameObject r in roots) { MarkInScene(r); if (r.transform.parent == null) AddRoot(r); }
+            foreach (GameObject r in roots) { MarkInScene(r, null); if (r.transform.parent == null) AddRoot(r); }
             Activate(roots.SelectMany(r => r.Descendants(false)).ToList());
         }
 
         internal static void EnterScene(GameObject root)
         {
-            MarkInScene(root);
+            MarkInScene(root, root);
             if (root.transform.parent == null) AddRoot(root);
             Activate(root.Descendants(false).ToList());
         }
 
-        private static void MarkInScene(GameObject g)
+        private static void MarkInScene(GameObject g, GameObject batchRoot)
         {
             g.mInScene = true;
-            foreach (Transform c in g.transform.mChildren) MarkInScene(c.gameObject);
+            g.mBatchRoot = batchRoot;
+            foreach (Transform c in g.transform.mChildren) MarkInScene(c.gameObject, batchRoot);
         }
 
         /// <summary>Objects that have just become active in the scene: fields filled, then Awake and OnEnable.</summary>

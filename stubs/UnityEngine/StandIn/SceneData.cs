@@ -86,9 +86,13 @@ namespace UnityEngine.StandIn
         private static object MakeReference(GameObject owner, string fieldName, Type ft)
         {
             if (ft == typeof(Object)) return null;
-            if (typeof(Component).IsAssignableFrom(ft) && IsProjectType(ft))
+            if (typeof(Component).IsAssignableFrom(ft) && IsProjectType(ft) && !IsPart(ft))
             {
-                Object found = Engine.FindObjects(ft, true).FirstOrDefault();
+                // the scene's object: first in the prefab the owner came with, else among the active objects
+                GameObject scope = owner.mBatchRoot;
+                Object found = scope == null || scope.mDestroyed ? null
+                    : scope.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.GetType() == ft);
+                if (found == null) found = Engine.FindObjects(ft, false).FirstOrDefault(c => c.GetType() == ft);
                 if (found != null) return found;
             }
             if (ft == typeof(GameObject)) return Placeholder(owner, fieldName);
@@ -110,6 +114,29 @@ namespace UnityEngine.StandIn
             return a;
         }
 
+        private static readonly Dictionary<Type, bool> sPart = new Dictionary<Type, bool>();
+
+        /// <summary>A script the game uses as a part of many objects (some script holds two fields of it, or an array
+        /// or list of it): each field has its own, so an unset one gets its own placeholder rather than a link.</summary>
+        private static bool IsPart(Type ft)
+        {
+            if (sPart.TryGetValue(ft, out bool part)) return part;
+            foreach (Type t in ft.Assembly.GetTypes())
+            {
+                if (!typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsDefined(typeof(SerializableAttribute), false)) continue;
+                int single = 0;
+                foreach (FieldInfo f in SerializedFields(t))
+                {
+                    Type e = f.FieldType.IsArray ? f.FieldType.GetElementType()
+                        : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+                    if (e == ft || f.FieldType == ft && ++single > 1) { part = true; break; }
+                }
+                if (part) break;
+            }
+            sPart[ft] = part;
+            return part;
+        }
+
         private static Type ConcreteComponent(Type ft)
         {
             if (!ft.IsAbstract) return ft;
@@ -120,6 +147,7 @@ namespace UnityEngine.StandIn
         {
             var g = new GameObject(fieldName);
             g.transform.SetParent(owner.transform, false);
+            g.mBatchRoot = owner.mBatchRoot;
             return g;
         }
 
