@@ -34,7 +34,7 @@ namespace StandInPlayer
         /// <summary>Builds the first scene (Scene_Blank and AudioManager), as the Unity player opens build index 0.</summary>
         public void Boot()
         {
-            PrefabTable.BuildScene(PrefabTable.FIRST_SCENE);
+            Engine.DoLoadScene(PrefabTable.FIRST_SCENE);
             ReportScene();
         }
 

@@ -1,6 +1,9 @@
-// The player's prefab table, boot part: the first scene (splash) and the boot scene "Scene_BaseBall".
+// The player's prefab table, boot part: the first scene (splash), the boot scene "Scene_BaseBall" with the managers
+// every screen finds as singletons, and the title's prefabs.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 namespace StandInPlayer
 {
@@ -10,19 +13,20 @@ namespace StandInPlayer
         {
             sScenes[FIRST_SCENE] = () =>
             {
-                Camera camera = Root<Camera>("Main Camera");
-                camera.tag = "MainCamera";
                 Scene_Blank blank = Root<Scene_Blank>("Scene_Blank");
                 Set(blank, "spFade", Child<tk2dSprite>(blank, "Fade"));
-                return new[] { camera.gameObject, blank.gameObject, AudioManagerObject().gameObject };
+                return new[] { Camera2D().gameObject, blank.gameObject, AudioManagerObject().gameObject };
             };
-            sScenes["Scene_BaseBall"] = () =>
-            {
-                Camera camera = Root<Camera>("Main Camera");
-                camera.tag = "MainCamera";
-                SceneManager scene = Root<SceneManager>("SceneManager");
-                return new[] { camera.gameObject, scene.gameObject };
-            };
+            sScenes["Scene_BaseBall"] = BootScene;
+        }
+
+        /// <summary>The 2D (tk2d) camera: native pixels, world (0,0) at the bottom left of the screen.</summary>
+        private static tk2dCamera Camera2D()
+        {
+            tk2dCamera cam = Root<tk2dCamera>("Main Camera");
+            cam.tag = "MainCamera";
+            cam.transform.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
+            return cam;
         }
 
         /// <summary>AudioManager with its four sound-name lists, in the order of its enums (the clips are blank).</summary>
@@ -40,6 +44,76 @@ namespace StandInPlayer
             foreach (string n in girl) sAudio.Add("Girl/" + n);
             foreach (string n in boy) sAudio.Add("Boy/" + n);
             return audio;
+        }
+
+        /// <summary>The boot scene: SceneManager with its loading screen, and the managers the screens find as singletons.</summary>
+        private static GameObject[] BootScene()
+        {
+            tk2dCamera camera = Camera2D();
+            SceneManager scene = Root<SceneManager>("SceneManager");
+            LoadingManager loading = Root<LoadingManager>("LoadingManager");
+            Set(scene, "mLoadingManager", loading);
+
+            AdManager ad = Root<AdManager>("AdManager");
+            Set(ad, "appQuitDialog", Root<AppQuitDialog>("AppQuitDialog"));
+            var natives = new List<GameObject>();
+            for (int i = 0; i < 3; i++)
+            {
+                NativeAdManager n = Root<NativeAdManager>("NativeAd" + i);
+                natives.Add(n.gameObject);
+                object param = SceneData.Get(ad, "imNativeAdParam_" + i);
+                Set(param, "adObj", n);
+                Set(ad, "imNativeAdParam_" + i, param);
+            }
+            // the eight house ads that stand in when no ad loads (their titles and URLs are AdManager's own)
+            Set(ad, "imNativeHouseAd", Enumerable.Range(0, 8).Select(i => (Texture2D)Asset(typeof(Texture2D), "house_ad_" + i)).ToArray());
+            Set(ad, "imNativeHouseAdEn", Enumerable.Range(0, 8).Select(i => (Texture2D)Asset(typeof(Texture2D), "house_ad_en_" + i)).ToArray());
+
+            TouchManager touch = Root<TouchManager>("TouchManager");
+            touch.mTk2dCamera = camera;
+
+            var roots = new List<GameObject> { camera.gameObject, scene.gameObject, loading.gameObject, ad.gameObject,
+                ((Component)SceneData.Get(ad, "appQuitDialog")).gameObject, touch.gameObject, CharacterManagerObject().gameObject,
+                BatListManagerObject().gameObject, UniformListManagerObject().gameObject };
+            roots.AddRange(natives);
+            foreach (System.Type t in new[] { typeof(DM), typeof(Scene_Help), typeof(PointGetProduction), typeof(PointGetManager),
+                typeof(NiftyNetwork), typeof(ToastManager), typeof(TouchHelper), typeof(ScreenShotManager), typeof(CutomCharacterList) })
+                roots.Add(Prefab(t.Name, t));
+            return roots.ToArray();
+        }
+
+        /// <summary>CharacterManager: the girl and the boy, each with one clothes sprite per column of its colour table.</summary>
+        private static CharacterManager CharacterManagerObject()
+        {
+            CharacterManager chara = Root<CharacterManager>("CharacterManager");
+            int parts = ((Color[,])SceneData.Get(chara, "ColorPattern")).GetLength(1);
+            System.Type clothesType = typeof(CharacterManager).GetNestedType("CharaClothes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+            var clothes = System.Array.CreateInstance(clothesType, 2);
+            for (int c = 0; c < 2; c++)
+            {
+                object cl = System.Activator.CreateInstance(clothesType);
+                Set(cl, "sprite", Enumerable.Range(0, parts).Select(i => Child<tk2dSprite>(chara, "chara" + c + "_clothes" + i)).ToArray());
+                clothes.SetValue(cl, c);
+            }
+            Set(chara, "charaClothesSprite", clothes);
+            Set(chara, "girlHandSprite", new[] { Child<tk2dSprite>(chara, "girlHand0"), Child<tk2dSprite>(chara, "girlHand1") });
+            return chara;
+        }
+
+        /// <summary>BatListManager: one prefab name per bat ("Bat/&lt;name&gt;"), as many as GameDataParams counts.</summary>
+        private static BatListManager BatListManagerObject()
+        {
+            BatListManager bats = Root<BatListManager>("BatListManager");
+            bats.objNameList = Enumerable.Range(0, GameDataParams.BAT_NUM).Select(i => "bat_" + i.ToString("00")).ToList();
+            return bats;
+        }
+
+        /// <summary>UniformListManager: one (blank) material per uniform.</summary>
+        private static UniformListManager UniformListManagerObject()
+        {
+            UniformListManager uniforms = Root<UniformListManager>("UniformListManager");
+            uniforms.materialsList = Enumerable.Range(0, GameDataParams.UNIFORM_NUM).Select(i => (Material)Asset(typeof(Material), "uniform_" + i.ToString("00"))).ToList();
+            return uniforms;
         }
     }
 }

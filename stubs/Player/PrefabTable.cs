@@ -23,7 +23,23 @@ namespace StandInPlayer
         static PrefabTable()
         {
             RegisterBoot();
+            RegisterSchool();
+            RegisterEquipment();
+            RegisterGacha();
+            RegisterMiniGame();
+            RegisterMainGame();
+            RegisterTournament();
+            RegisterOnline();
         }
+
+        // each area's part of the table (PrefabTable.<Area>.cs)
+        static partial void RegisterSchool();
+        static partial void RegisterEquipment();
+        static partial void RegisterGacha();
+        static partial void RegisterMiniGame();
+        static partial void RegisterMainGame();
+        static partial void RegisterTournament();
+        static partial void RegisterOnline();
 
         /// <summary>Forgets the prefabs built so far (a new player starts from scratch).</summary>
         public static void Clear() { sCache.Clear(); }

@@ -209,7 +209,8 @@ namespace UnityEngine.StandIn
         // ---------------- scenes ----------------
         public static void LoadScene(string name) { sPendingScene = name; }
 
-        private static void DoLoadScene(string name)
+        /// <summary>Loads a scene at once (the player opens its first scene this way).</summary>
+        public static void DoLoadScene(string name)
         {
             foreach (GameObject r in sRoots.ToArray()) if (!r.mDontDestroy) DestroyNow(r);
             ActiveSceneName = name;
