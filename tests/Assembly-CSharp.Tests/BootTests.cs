@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class BootTests : GameTest
@@ -6,7 +7,14 @@ public class BootTests : GameTest
 	public void SplashLoadsTheBootScene()
 	{
 		Player.Boot();
-		string log = Run("seconds 3");
+		tk2dSprite fade = GameObject.Find("Fade").GetComponent<tk2dSprite>();
+		Run("frames 20");
+		Assert.InRange(fade.color.a, 0.4f, 0.6f);
+		string log = Run("frames 21");
+		Assert.True(fade.color.a < 0.03f);
+		Assert.DoesNotContain("Scene_BaseBall", log);
+		log = Run("seconds 1");
 		Assert.Contains("[Scene] loaded Scene_BaseBall", log);
+		Assert.NotNull(SceneManager.Instance);
 	}
 }
