@@ -1,9 +1,11 @@
-// Stand-in for InfiniteScroll / IInfiniteScrollSetup (the recycling scroll list of the uGUI samples): it builds a pool of
-// rows from the item prefab under itself, lets its IInfiniteScrollSetup components fill them, and re-fills them by index
-// as the list (this object) is moved along its direction.
+// Stand-in for InfiniteScroll / IInfiniteScrollSetup (the recycling scroll list of tsubaki's uGUI samples): it builds a
+// pool of rows from the item prefab under itself (the scroll view's content), lets its IInfiniteScrollSetup components
+// fill them, and, as the library does, moves a row from one end of the pool to the other (and has it re-filled by index)
+// whenever the content has scrolled more than two rows past it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public interface IInfiniteScrollSetup
 {
@@ -11,7 +13,7 @@ public interface IInfiniteScrollSetup
     void OnUpdateItem(int itemCount, GameObject obj);
 }
 
-public class InfiniteScroll : MonoBehaviour
+public class InfiniteScroll : UIBehaviour
 {
     public enum Direction { Vertical, Horizontal }
 
@@ -27,13 +29,13 @@ public class InfiniteScroll : MonoBehaviour
     /// <summary>The row prefab (or a template row under the list, hidden at start).</summary>
     public RectTransform itemBase;
     /// <summary>How many rows are kept alive and recycled.</summary>
-    public int instantiatedItemCount = 9;
+    public int instantiateItemCount = 9;
     public Direction direction = Direction.Vertical;
     public OnItemPositionChange onUpdateItem = new OnItemPositionChange();
 
-    private readonly List<RectTransform> mRows = new List<RectTransform>();
-    private Vector3 mStartPosition;
-    private int mFirstIndex;
+    private readonly LinkedList<RectTransform> mItemList = new LinkedList<RectTransform>();
+    private float mDiffPreFramePosition;
+    private int mCurrentItemNo;
 
     /// <summary>The length of one row along the scroll direction.</summary>
     public float ItemScale
@@ -45,42 +47,55 @@ public class InfiniteScroll : MonoBehaviour
         }
     }
 
+    /// <summary>How far the content has scrolled (its anchored position, here its local position: 0 at the top / left).</summary>
+    private float AnchoredPosition
+    {
+        get { return direction == Direction.Vertical ? -transform.localPosition.y : transform.localPosition.x; }
+    }
+
     private void Start()
     {
         IInfiniteScrollSetup[] setups = GetComponents<IInfiniteScrollSetup>();
-        mStartPosition = transform.localPosition;
         itemBase.gameObject.SetActive(false);
-        for (int i = 0; i < instantiatedItemCount; i++)
+        for (int i = 0; i < instantiateItemCount; i++)
         {
             RectTransform row = Instantiate(itemBase, transform, false);
             row.name = i.ToString();
-            Place(row, i);
-            mRows.Add(row);
+            Place(row, ItemScale * i);
+            mItemList.AddLast(row);
             row.gameObject.SetActive(true);
             foreach (IInfiniteScrollSetup setup in setups) setup.OnUpdateItem(i, row.gameObject);
         }
         foreach (IInfiniteScrollSetup setup in setups) setup.OnPostSetupItems();
     }
 
-    // When the list has moved by whole rows, the pool shows the rows from the new first index on.
     private void Update()
     {
-        if (mRows.Count == 0 || ItemScale <= 0f) return;
-        Vector3 moved = transform.localPosition - mStartPosition;
-        int first = Mathf.FloorToInt((direction == Direction.Vertical ? moved.y : -moved.x) / ItemScale);
-        if (first == mFirstIndex) return;
-        mFirstIndex = first;
-        for (int i = 0; i < mRows.Count; i++)
+        if (mItemList.First == null || ItemScale <= 0f) return;
+        while (AnchoredPosition - mDiffPreFramePosition < -ItemScale * 2)
         {
-            Place(mRows[i], first + i);
-            onUpdateItem.Invoke(first + i, mRows[i].gameObject);
+            mDiffPreFramePosition -= ItemScale;
+            RectTransform row = mItemList.First.Value;
+            mItemList.RemoveFirst();
+            mItemList.AddLast(row);
+            Place(row, ItemScale * instantiateItemCount + ItemScale * mCurrentItemNo);
+            onUpdateItem.Invoke(mCurrentItemNo + instantiateItemCount, row.gameObject);
+            mCurrentItemNo++;
+        }
+        while (AnchoredPosition - mDiffPreFramePosition > 0)
+        {
+            mDiffPreFramePosition += ItemScale;
+            RectTransform row = mItemList.Last.Value;
+            mItemList.RemoveLast();
+            mItemList.AddFirst(row);
+            mCurrentItemNo--;
+            Place(row, ItemScale * mCurrentItemNo);
+            onUpdateItem.Invoke(mCurrentItemNo, row.gameObject);
         }
     }
 
-    private void Place(RectTransform row, int index)
+    private void Place(RectTransform row, float pos)
     {
-        row.localPosition = direction == Direction.Vertical
-            ? new Vector3(0f, -ItemScale * index, 0f)
-            : new Vector3(ItemScale * index, 0f, 0f);
+        row.localPosition = direction == Direction.Vertical ? new Vector3(0f, -pos, 0f) : new Vector3(pos, 0f, 0f);
     }
 }

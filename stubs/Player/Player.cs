@@ -170,7 +170,7 @@ namespace StandInPlayer
         {
             GameObject target = FindObject(args[0]);
             if (target == null) { mOutput("[Player] no object named " + args[0]); return; }
-            PhysicsEvents.Raise(target, args[1], trigger, args.Count > 2 ? args[2] : "Enter");
+            PhysicsEvents.Raise(target, args[1], !trigger, args.Count > 2 ? args[2] : "Enter");
             Frames(1);
         }
 
@@ -179,6 +179,9 @@ namespace StandInPlayer
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), method = target.Substring(dot + 1), objectName = null;
+            // Type#N / Type@Name#N: the N-th (from 0, in hierarchy order) of those components, e.g. one of nine plates cloned from one prefab
+            int nth = 0, hash = typeName.LastIndexOf('#');
+            if (hash >= 0) { nth = int.Parse(typeName.Substring(hash + 1)); typeName = typeName.Substring(0, hash); }
             int at = typeName.IndexOf('@');
             if (at >= 0) { objectName = typeName.Substring(at + 1); typeName = typeName.Substring(0, at); }
             Type type = FindType(typeName);
@@ -190,7 +193,7 @@ namespace StandInPlayer
             if (!mi.IsStatic)
             {
                 instance = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-                    .FirstOrDefault(c => objectName == null || c.gameObject.name == objectName);
+                    .Where(c => objectName == null || c.gameObject.name == objectName).Skip(nth).FirstOrDefault();
                 if (instance == null) { mOutput("[Player] no active " + typeName + (objectName != null ? " on " + objectName : "")); return; }
             }
             ParameterInfo[] ps = mi.GetParameters();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace StandInPlayer
 {
@@ -18,6 +19,31 @@ namespace StandInPlayer
                 return new[] { Camera2D().gameObject, blank.gameObject, AudioManagerObject().gameObject };
             };
             sScenes["Scene_BaseBall"] = BootScene;
+            sPrefabs["Scene_Title"] = TitlePrefab;
+            sPrefabs["RoginBonusDialog"] = () => Prefab("RoginBonusDialog", typeof(RoginBonus));
+            sPrefabs["RoginBonusPointText"] = () => Prefab("RoginBonusPointText", typeof(MeshRenderer), typeof(TextMesh));
+            sPrefabs["RoginBonusCheckMark"] = () => Prefab("RoginBonusCheckMark", typeof(tk2dSprite));
+        }
+
+        /// <summary>The title: the sound panel (sound button, music and voice buttons) and the school-series badge sprite.</summary>
+        private static GameObject TitlePrefab()
+        {
+            Scene_Title title = Root<Scene_Title>("Scene_Title");
+            SoundManager sound = Child<SoundManager>(title, "SoundManager");
+            Set(sound, "soundBtn", Button(sound, "soundBtn"));
+            Set(sound, "configBtnlist", new[] { Button(sound, "musicBtn"), Button(sound, "voiceBtn") });
+            Set(title, "soundManager", sound);
+            tk2dSpriteController check = Child<tk2dSprite>(title, "schoolSeriesCheck").gameObject.AddComponent<tk2dSpriteController>();
+            Set(title, "schoolSeriesCheck", check);
+            return title.gameObject;
+        }
+
+        /// <summary>A tk2d button: its sprite, its collider (taps hit it) and the controller that adds the tk2dButton.</summary>
+        private static tk2dButtonController Button(Component parent, string name)
+        {
+            GameObject g = Child<tk2dSprite>(parent, name).gameObject;
+            g.AddComponent<BoxCollider>();
+            return g.AddComponent<tk2dButtonController>();
         }
 
         /// <summary>The 2D (tk2d) camera: native pixels, world (0,0) at the bottom left of the screen.</summary>
@@ -55,11 +81,25 @@ namespace StandInPlayer
             Set(scene, "mLoadingManager", loading);
 
             AdManager ad = Root<AdManager>("AdManager");
-            Set(ad, "appQuitDialog", Root<AppQuitDialog>("AppQuitDialog"));
+            AppQuitDialog quit = Root<AppQuitDialog>("AppQuitDialog");
+            Set(quit, "dialogAnchor", Inactive(quit, "dialogAnchor"));
+            Set(ad, "appQuitDialog", quit);
             var natives = new List<GameObject>();
             for (int i = 0; i < 3; i++)
             {
                 NativeAdManager n = Root<NativeAdManager>("NativeAd" + i);
+                // the ad image and button are uGUI buttons; the gauge follows one curve; a title wider than its
+                // box scrolls (NativeAdTextScroll; its speed and start delay are inspector values the code lacks: 100 px/s, 1 s)
+                n.adTitle = Child<Text>(n, "adTitle");
+                NativeAdTextScroll scroll = n.adTitle.gameObject.AddComponent<NativeAdTextScroll>();
+                Set(scroll, "mText", n.adTitle);
+                Set(scroll, "SCROLL_SPEED", 100f);
+                Set(scroll, "START_INTERVAL", 1f);
+                n.adTex = Child<RawImage>(n, "adTex");
+                n.adTex.gameObject.AddComponent<Button>();
+                n.adButton = Child<Image>(n, "adButton");
+                n.adButton.gameObject.AddComponent<Button>();
+                Set(n, "animetionCarve", new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) });
                 natives.Add(n.gameObject);
                 object param = SceneData.Get(ad, "imNativeAdParam_" + i);
                 Set(param, "adObj", n);
@@ -76,10 +116,42 @@ namespace StandInPlayer
                 ((Component)SceneData.Get(ad, "appQuitDialog")).gameObject, touch.gameObject, CharacterManagerObject().gameObject,
                 BatListManagerObject().gameObject, UniformListManagerObject().gameObject };
             roots.AddRange(natives);
-            foreach (System.Type t in new[] { typeof(DM), typeof(Scene_Help), typeof(PointGetProduction), typeof(PointGetManager),
-                typeof(NiftyNetwork), typeof(ToastManager), typeof(TouchHelper), typeof(ScreenShotManager), typeof(CutomCharacterList) })
+            roots.AddRange(MatchBootObjects(camera));   // StageListManager, GlobalCameraManager (PrefabTable.MainGame.cs)
+            foreach (System.Type t in new[] { typeof(DM), typeof(Scene_Help), typeof(PointGetProduction),
+                typeof(NiftyNetwork), typeof(TouchHelper), typeof(ScreenShotManager), typeof(CutomCharacterList) })
                 roots.Add(Prefab(t.Name, t));
+            roots.Add(PointGetManagerObject().gameObject);
+            roots.Add(ToastManagerObject().gameObject);
             return roots.ToArray();
+        }
+
+        /// <summary>A child that starts hidden (a dialog or blocker shown only when opened).</summary>
+        private static GameObject Inactive(Component parent, string name)
+        {
+            GameObject g = Child<Transform>(parent, name).gameObject;
+            g.SetActive(false);
+            return g;
+        }
+
+        /// <summary>PointGetManager: the points dialog (showing the balance) and its touch blocker start closed.</summary>
+        private static PointGetManager PointGetManagerObject()
+        {
+            PointGetManager points = Root<PointGetManager>("PointGetManager");
+            GameObject dialog = Inactive(points, "mDialogAnchor");
+            Set(points, "mDialogAnchor", dialog);
+            Set(points, "mHavePointText", Child<HavePointDisplay>(dialog.transform, "mHavePointText"));
+            Set(points, "mTouchBlock", Inactive(points, "mTouchBlock"));
+            return points;
+        }
+
+        /// <summary>ToastManager with its fade timing (inspector values; the code holds none): fade 0.5 s, full alpha, shown 2 s.</summary>
+        private static ToastManager ToastManagerObject()
+        {
+            ToastManager toast = Root<ToastManager>("ToastManager");
+            toast.FADE_TIME = 0.5f;
+            toast.FADE_ALPHA = 1f;
+            toast.FADE_INTERVAL = 2f;
+            return toast;
         }
 
         /// <summary>CharacterManager: the girl and the boy, each with one clothes sprite per column of its colour table.</summary>

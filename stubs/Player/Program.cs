@@ -19,6 +19,7 @@ namespace StandInPlayer
                     case "--data": data = args[++i]; break;
                     case "--seed": seed = int.Parse(args[++i]); break;
                     case "--offline": offline = true; break;
+                    case "--language": UnityEngine.Application.systemLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[++i]); break;
                     default: script = args[i]; break;
                 }
             }

@@ -33,6 +33,30 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public virtual string text { get; set; } = "";
+        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+
+        private string mText = "";
+
+        /// <summary>Which characters the field accepts (set in the scene by its content type).</summary>
+        public CharacterValidation characterValidation { get; set; }
+
+        /// <summary>As in Unity, a text set on a validating field keeps only the characters it accepts (Integer: the digits,
+        /// and a minus in first place).</summary>
+        public virtual string text
+        {
+            get { return mText; }
+            set
+            {
+                string v = value ?? "";
+                if (characterValidation == CharacterValidation.Integer)
+                {
+                    var sb = new System.Text.StringBuilder();
+                    foreach (char c in v)
+                        if ((c >= '0' && c <= '9') || (c == '-' && sb.Length == 0)) sb.Append(c);
+                    v = sb.ToString();
+                }
+                mText = v;
+            }
+        }
     }
 }

@@ -84,6 +84,7 @@ namespace UnityEngine
             if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+            v = PhysicsEvents.Rest(this, v);
             velocity = v;
             angularVelocity = w;
 

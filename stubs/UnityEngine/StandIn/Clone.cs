@@ -103,7 +103,9 @@ namespace UnityEngine.StandIn
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || v is Delegate || depth > 8) return v;
+            // a script's [Serializable] struct is copied field by field like a class (its references may point inside the copy)
+            bool scriptStruct = t.IsValueType && SceneData.IsProjectType(t) && t.IsDefined(typeof(SerializableAttribute), false);
+            if (t.IsPrimitive || t.IsEnum || v is string || (t.IsValueType && !scriptStruct) || v is Delegate || depth > 8) return v;
             if (v is Array a)
             {
                 Array n = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -122,7 +124,7 @@ namespace UnityEngine.StandIn
                 foreach (DictionaryEntry e in dict) n[e.Key] = CopyValue(e.Value, map, depth + 1);
                 return n;
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+            if (t.IsDefined(typeof(SerializableAttribute), false) && (scriptStruct || t.GetConstructor(Type.EmptyTypes) != null))
             {
                 object n = Activator.CreateInstance(t);
                 for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)

@@ -15,6 +15,12 @@ public class OnlineAccessDialog : MonoBehaviour
 
     private bool showFlg = false;
 
+    // 通信するまでは出さない
+    private void Awake()
+    {
+        Hide();
+    }
+
     public bool IsShow()
     {
         return showFlg;

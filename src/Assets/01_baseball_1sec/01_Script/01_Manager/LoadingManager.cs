@@ -85,6 +85,8 @@ public class LoadingManager : MonoBehaviour
 		// 前のシーンを閉じて次のシーンを読み込む
 		float loadStartTime = Time.realtimeSinceStartup;
 		SceneManager.Instance.DestroyScene();
+		// 破棄は次のフレームで済む(同じシーンを読み直す時、前のシーンのシングルトンを拾わないように)
+		yield return null;
 		SceneManager.Instance.LoadScene();
 		yield return null;
 

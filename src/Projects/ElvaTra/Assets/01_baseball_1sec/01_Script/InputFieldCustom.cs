@@ -79,25 +79,24 @@ public class InputFieldCustom : MonoBehaviour
 	}
 
 	/// <summary>
-	/// キーボードで文字を確定した(キーボードが開いていなければこのフィールドをタップしてから)
+	/// キーボードで文字を確定した(このフィールドでキーボードが開いていなければ、このフィールドをタップしてから)
 	/// </summary>
 	public void KeyboardDone( string _text )
 	{
-		if( mKeyboardField == null )
+		if( mKeyboardField != this )
 		{
 			ClickInputField();
 		}
-		InputFieldCustom field = mKeyboardField;
-		if( field == null )
+		if( mKeyboardField != this )
 		{
 			return;
 		}
 		mKeyboardField = null;
-		field.IsCanNotUseCharcterIncude = IncludeCanNotUseCharacter( _text );
-		field.Text = _text;
-		if( field.OnInputComplete != null )
+		IsCanNotUseCharcterIncude = IncludeCanNotUseCharacter( _text );
+		Text = _text;
+		if( OnInputComplete != null )
 		{
-			field.OnInputComplete( _text );
+			OnInputComplete( _text );
 		}
 	}
 

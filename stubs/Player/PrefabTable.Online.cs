@@ -1,0 +1,232 @@
+// The player's prefab table, online part (issues 10/11): the scene prefab "Scene_OnlineBattle" (Scene_Online and its
+// screens: profile, main with the Japan map, ranking; the dialogs) and the prefabs its screens instantiate (the weekly
+// ranking panel and the profile picker, each with its InfiniteScroll list and row). Only what the jobs cannot run
+// without is set: which objects a screen holds, the array lengths the code indexes (from its own enums), the objects
+// the code finds by name, and the frames and dialogs that the scene starts hidden. The rest is filled by the scene-data rule.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace StandInPlayer
+{
+    public static partial class PrefabTable
+    {
+        static partial void RegisterOnline()
+        {
+            sPrefabs["Scene_OnlineBattle"] = OnlineScene;
+        }
+
+        // ---------------- the scene ----------------
+        private static GameObject OnlineScene()
+        {
+            Scene_Online scene = Root<Scene_Online>("Scene_OnlineBattle");
+            OnlineMain main = Child<OnlineMain>(scene, "OnlineMain");
+            OnlineProfile profile = Child<OnlineProfile>(scene, "OnlineProfile");
+            OnlineRanking ranking = Child<OnlineRanking>(scene, "OnlineRanking");
+            Set(scene, "onlineMain", main);
+            Set(scene, "onlineProfile", profile);
+            Set(scene, "onlineRanking", ranking);
+            // each screen's frame starts hidden: Show opens it
+            OnlineProfileScreen(scene, profile);
+            OnlineMainScreen(main);
+            OnlineRankingScreen(ranking);
+
+            // the dialogs start hidden; their panels are indexed by their own DIALOG_TYPE
+            scene.accessFailedDialog = Dialog<OnlineAccessFailedDialog>(scene, "OnlineAccessFailedDialog", 1);
+            scene.battleDialog = Dialog<OnlineBattleDialog>(scene, "OnlineBattleDialog", Count<OnlineBattleDialog.DIALOG_TYPE>());
+            Set(scene.battleDialog, "mRewardManager", RewardDialog<OnlineRewardManager>(scene.battleDialog, "mRewardManager"));
+            scene.editableDialog = Dialog<OnlineEditableDialog>(scene, "OnlineEditableDialog", Count<OnlineEditableDialog.DIALOG_TYPE>());
+            scene.serverDialog = Dialog<OnlineServerDialog>(scene, "OnlineServerDialog", Count<OnlineServerDialog.DIALOG_TYPE>());
+            scene.rankingDialog = Dialog<OnlineRankingDialog>(scene, "OnlineRankingDialog", Count<OnlineRankingDialog.DIALOG_TYPE>());
+            scene.pointDialog = Dialog<OnlinePointDialog>(scene, "OnlinePointDialog", 1);
+            OnlineHelpDialog help = Dialog<OnlineHelpDialog>(scene, "OnlineHelpDialog", Count<OnlineHelpDialog.DIALOG_TYPE>());
+            // one help page per screen
+            foreach (string pages in new[] { "profilePage", "mainPage", "rankingPage" })
+                Set(help, pages, new[] { Hidden(help, pages + "0") });
+            scene.helpDialog = help;
+            scene.debugFailed = Child<OnlineDebugAccessFailed>(scene, "OnlineDebugAccessFailed");
+            // the debug panel with one button per NiftyNetwork call
+            Child<NetworkTest>(scene, "NetworkTest");
+            return scene.gameObject;
+        }
+
+        /// <summary>Sign-up / profile edit: the form (one OnlineProfileUser, which both of OnlineProfile's fields name), its
+        /// founding-year field (digits only: the code parses it as an int), the name plate (showing the school's name) and
+        /// the team plate with the children the code finds by name.</summary>
+        private static void OnlineProfileScreen(Scene_Online scene, OnlineProfile profile)
+        {
+            GameObject frame = Hidden(profile, "Frame");
+            Set(profile, "Frame", frame);
+            GameObject profileFrame = Obj(frame, "profileFrame");
+            Set(profile, "profileFrame", profileFrame);
+            Set(profile, "eraserFrame", Obj(frame, "eraserFrame"));
+            Set(profile, "buttonFrame", Obj(frame, "buttonFrame"));
+            Set(profile, "changeButtonFrame", Obj(frame, "changeButtonFrame"));
+
+            OnlineProfileUser user = Child<OnlineProfileUser>(profileFrame.transform, "OnlineProfileUser");
+            Set(profile, "profileUser", user);
+            Set(profile, "sceneProfileUser", user);
+
+            tk2dSlicedSprite namePlate = Child<tk2dSlicedSprite>(user, "schoolName");
+            Text nameText = Child<Text>(namePlate, "SchoolNameText");
+            Set(profile, "schoolName", namePlate);
+            Set(user, "textName", nameText);
+
+            InputField founding = Child<InputField>(user, "schoolFounding");
+            founding.characterValidation = InputField.CharacterValidation.Integer;
+            Set(profile, "schoolFounding", founding);
+            Set(user, "textfoundationDay", founding);
+
+            tk2dSlicedSprite teamPlate = Child<tk2dSlicedSprite>(profileFrame.transform, "teamSelect");
+            Child<tk2dSprite>(teamPlate, "text");
+            Set(profile, "teamSelect", teamPlate);
+
+            // the pickers are prefabs: the form they edit is handed to them when they are made (this one until then)
+            OnlineProfileList list = ProfileListPrefab();
+            list.onlineProfileUser = user;
+            Set(user, "onlineProfileList", list);
+            OnlineAchieveList achieve = Root<OnlineAchieveList>("OnlineAchieveList");
+            achieve.onlineProfileUser = user;
+            Set(user, "onlineAchieveList", achieve);
+        }
+
+        /// <summary>The picker for prefecture / tactics / particle: an InfiniteScroll of OnlineProfileBase rows (80 high,
+        /// as OnlineProfileList scrolls them), drawn in ProfileColor[0] when selected, [1] otherwise.</summary>
+        private static OnlineProfileList ProfileListPrefab()
+        {
+            OnlineProfileList list = Root<OnlineProfileList>("OnlineProfileList");
+            list.ProfileColor = new[] { new Color(0.254f, 0.450f, 0.847f), Color.white };
+            // hidden until Show has checked that the field may be edited
+            Set(list, "Frame", Hidden(list, "Frame"));
+            GameObject dialog = Hidden(list, "dialog");
+            Set(list, "dialog", dialog);
+            ScrollRect scroll = Child<ScrollRect>(dialog.transform, "scrollRect");
+            list.scrollRect = scroll;
+            OnlineSetProfileList rows = ScrollList<OnlineSetProfileList>(scroll, 80f, row => row.AddComponent<OnlineProfileBase>());
+            Set(rows, "scrollRect", scroll);
+            Set(list, "profileList", rows);
+            return list;
+        }
+
+        /// <summary>Home: the two profile cards and the Japan map under the screen's frame.</summary>
+        private static void OnlineMainScreen(OnlineMain main)
+        {
+            GameObject frame = Hidden(main, "Frame");
+            Set(main, "Frame", frame);
+            GameObject japanFrame = Obj(frame, "japanFrame");
+            Set(main, "japanFrame", japanFrame);
+            foreach (string f in new[] { "rivalUserFrame", "myUserFrame", "buttonFrame" }) Set(main, f, Obj(frame, f));
+            Set(main, "myUser", Child<OnlineUser>(((GameObject)Get(main, "myUserFrame")).transform, "myUser"));
+            OnlineUser rival = Child<OnlineUser>(((GameObject)Get(main, "rivalUserFrame")).transform, "rivalUser");
+            Set(rival, "myFlg", false);
+            Set(main, "rivalUser", rival);
+            Set(main, "japan", JapanMap(japanFrame));
+            Set(main, "onlineRankingRewardManager", RewardDialog<OnlineRankingRewardManager>(main, "onlineRankingRewardManager"));
+        }
+
+        /// <summary>The Japan map: one marker per prefecture of OnlineUserData.AddressList, the crosshair and its four lines.</summary>
+        private static OnlineJapan JapanMap(GameObject parent)
+        {
+            OnlineJapan japan = Child<OnlineJapan>(parent.transform, "OnlineJapan");
+            japan.japan = Child<Image>(japan, "japan");
+            Set(japan, "addressObject", Enumerable.Range(0, OnlineUserData.AddressList.Length)
+                .Select(i => Obj(japan.japan, "address" + i)).ToArray());
+            GameObject target = Obj(japan, "target");
+            Set(japan, "target", target);
+            foreach (OnlineJapanLine.STATE_TYPE side in Enum.GetValues(typeof(OnlineJapanLine.STATE_TYPE)))
+            {
+                OnlineJapanLine line = Child<OnlineJapanLine>(japan, "line_" + side);
+                line.StateType = side;
+                Set(line, "obj", Obj(line, "obj"));
+                Set(line, "target", target);
+            }
+            return japan;
+        }
+
+        /// <summary>Rankings: the screen and the weekly ranking panel prefab it instantiates under dailyParent.</summary>
+        private static void OnlineRankingScreen(OnlineRanking ranking)
+        {
+            GameObject frame = Hidden(ranking, "Frame");
+            Set(ranking, "Frame", frame);
+            Set(ranking, "buttonFrame", Obj(frame, "buttonFrame"));
+            Set(ranking, "dailyParent", Obj(frame, "dailyParent"));
+            Set(ranking, "weeklyRanking", DailyRankingPrefab());
+            Set(ranking, "onlineRankingRewardListManager", RewardDialog<OnlineRankingRewardListManager>(ranking, "onlineRankingRewardListManager"));
+            Child<OnlineChart>(frame.transform, "OnlineChart");
+        }
+
+        /// <summary>The weekly ranking panel: tabs (one per RANKING_KIND, a Text on an Image), and the list: an InfiniteScroll of
+        /// OnlineRankBase rows, 83 high (OnlineDailyRanking scrolls it by rank * 83).</summary>
+        private static OnlineDailyRanking DailyRankingPrefab()
+        {
+            OnlineDailyRanking panel = Root<OnlineDailyRanking>("OnlineDailyRanking");
+            GameObject frame = Obj(panel, "Frame");
+            Set(panel, "Frame", frame);
+            GameObject dialog = Obj(frame, "dialog");
+            Set(panel, "dialog", dialog);
+            ScrollRect scroll = Child<ScrollRect>(dialog.transform, "scrollRect");
+            panel.scrollRect = scroll;
+            panel.scrollbar = Child<Scrollbar>(dialog.transform, "scrollbar");
+            OnlineSetRanking rows = ScrollList<OnlineSetRanking>(scroll, 83f, row => row.AddComponent<OnlineRankBase>());
+            Set(rows, "scrollRect", scroll);
+            Set(panel, "onlineSetRanking", rows);
+            Set(panel, "tabText", Enumerable.Range(0, Count<NiftyNetwork.RANKING_KIND>())
+                .Select(i => Child<Text>(Child<Image>(dialog.transform, "tab" + i), "text")).ToArray());
+            return panel;
+        }
+
+        // ---------------- helpers ----------------
+        /// <summary>An InfiniteScroll list (the scroll view's content) with its IInfiniteScrollSetup and the row template.</summary>
+        private static T ScrollList<T>(ScrollRect scroll, float rowHeight, Action<GameObject> row) where T : Component
+        {
+            GameObject content = Obj(scroll, "list");
+            content.AddComponent<RectTransform>();
+            InfiniteScroll infinite = content.AddComponent<InfiniteScroll>();
+            T setup = content.AddComponent<T>();
+            GameObject item = Obj(content, "itemBase");
+            RectTransform rt = item.AddComponent<RectTransform>();
+            rt.sizeDelta = new Vector2(rt.sizeDelta.x, rowHeight);
+            row(item);
+            infinite.itemBase = rt;
+            return setup;
+        }
+
+        /// <summary>A dialog: its script, its Frame and its panels (one per dialog type), all hidden until shown.</summary>
+        private static T Dialog<T>(Component parent, string name, int panels) where T : MonoBehaviour
+        {
+            T d = Child<T>(parent, name);
+            Set(d, "Frame", Hidden(d, "Frame"));
+            GameObject[] dialogs = Enumerable.Range(0, panels).Select(i => Hidden(d, "dialog" + i)).ToArray();
+            if (typeof(T).GetField("dialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).FieldType.IsArray)
+                Set(d, "dialog", dialogs);
+            else
+                Set(d, "dialog", dialogs[0]);
+            return d;
+        }
+
+        /// <summary>A reward dialog manager with its dialog and the block behind it, hidden until it shows a reward.</summary>
+        private static T RewardDialog<T>(Component parent, string name) where T : MonoBehaviour
+        {
+            T d = Child<T>(parent, name);
+            Set(d, "mRewardDialog", Hidden(d, "mRewardDialog"));
+            Set(d, "mBackBlock", Hidden(d, "mBackBlock"));
+            return d;
+        }
+
+        private static GameObject Obj(Component parent, string name) { return Child<Transform>(parent, name).gameObject; }
+
+        private static GameObject Obj(GameObject parent, string name) { return Obj(parent.transform, name); }
+
+        private static GameObject Hidden(Component parent, string name)
+        {
+            GameObject g = Obj(parent, name);
+            g.SetActive(false);
+            return g;
+        }
+
+        private static object Get(object target, string field) { return UnityEngine.StandIn.SceneData.Get(target, field); }
+
+        private static int Count<TEnum>() where TEnum : struct, Enum { return Names<TEnum>().Count; }
+    }
+}

@@ -1,0 +1,240 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>The baseball match (Scene_MainGame): one player against the CPU; the user bats first (top), the CPU pitches.</summary>
+public class MatchTests : GameTest
+{
+	// the CPU throws 2-3 s after the pitch state begins; the script raises the zones the ball flies through
+	private const string WAIT_PITCH = "seconds 3.2";
+	private static readonly string[] STRIKE = { WAIT_PITCH, "trigger Ball Strike", "trigger Ball NoHit", "seconds 2.2" };
+	private static readonly string[] BALL = { WAIT_PITCH, "trigger Ball NoHit", "seconds 2.2" };
+	// a debug change (three outs) and the interim report until the next pitch state
+	private static readonly string[] CHANGE = { "call MainGameManager.DebugChangeTurn", "seconds 7.3" };
+
+	/// <summary>From the start to the match as a single player (3 innings), past the first-time help, to the first pitch.</summary>
+	private void ToMatch()
+	{
+		Player.Boot();
+		Run("seconds 4", "call GameSaveData.SetSelectMainGameMode SINGLE", "call GameSaveData.SetIsVsCpu true",
+			"call GameSaveData.SetSelectInningIndex 0", "call GameSaveData.SetFirstPlayerFirstAttack true",
+			"call SceneManager.NextScene MAIN_GAME", "seconds 3");
+		Assert.True(Scene_Help.Instance.IsOpen());
+		Run("call Scene_Help.ClickCloseBtn", "seconds 4.1");
+		Assert.Equal(MainGameManager.GameState.BALL_PITCH, MainGameManager.Instance.GetGameState());
+	}
+
+	/// <summary>The user swings at the CPU's pitch, hits it and the ball lands in that zone.</summary>
+	private static string[] Hit(string zone)
+	{
+		return new[] { WAIT_PITCH, "tap StageCamera", "collide Batter Ball", "trigger Ball " + zone, "collide Ball PocketFloor" };
+	}
+
+	private void RunAll(params string[][] parts) { foreach (string[] p in parts) Run(p); }
+
+	/// <summary>The object at that path under a manager of the match (active or not).</summary>
+	private static GameObject Obj(Component root, string path) { return root.transform.Find(path)?.gameObject; }
+
+	private static string TextOf(Component root, string path) { return Obj(root, path).GetComponent<TMPro.TextMeshPro>().text; }
+
+	/// <summary>The big centre text.</summary>
+	private static string Text() { return TextOf(MainTextUI.Instance, "TextEffect/Text"); }
+
+	[Fact]
+	public void MatchStartsAfterTheHelpWithPlayBallTheOpponentTheStageAndTheFirstBat()
+	{
+		Player.Boot();
+		Run("seconds 4", "call GameSaveData.SetSelectMainGameMode SINGLE", "call SceneManager.NextScene MAIN_GAME", "seconds 3");
+		Assert.Equal(MainGameManager.GameState.FIRST_HELP, MainGameManager.Instance.GetGameState());
+		Run("call Scene_Help.ClickCloseBtn", "seconds 2");
+		Assert.Equal("プレイボール", Text());
+		Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELP"));
+		Assert.NotNull(Obj(StageManager.Instance, "stage_00(Clone)").GetComponent<StageData>());
+		Assert.NotNull(Obj(BatManager.Instance, "Batter/bat_" + SchoolData.GetCommonCharacterBatNo(0, 0).ToString("00") + "(Clone)"));
+		Assert.Equal(SchoolData.GetCommonSchoolName(1, true), TextOf(InterimReportManager.Instance.GetScoreObj(), "SchoolName1"));
+		Assert.NotEqual(SchoolData.GetCommonUniformNo(0), GameSaveData.GetSelectUniformNo(1));
+	}
+
+	[Fact]
+	public void CpuPitchIsCalledAStrikeThroughTheZoneAndABallOutsideIt()
+	{
+		ToMatch();
+		Run(STRIKE);
+		Assert.Equal(1, BallCountManager.Instance.GetStrikeCount());
+		Assert.Equal("ストライク", Text());
+		Run(BALL);
+		Assert.Equal(1, BallCountManager.Instance.GetBallCount());
+		Assert.Equal("ボール", Text());
+		Assert.True(Obj(BallCountManager.Instance, "Board/BallIcon0").activeSelf);
+	}
+
+	[Fact]
+	public void UserPitchFliesAtTheSpeedOfTheDragAndTheStraightParam()
+	{
+		ToMatch();
+		Run(CHANGE);
+		Run("seconds 0.5", "drag Pitch_STRAIGHT 0 -100");
+		// a 100 px drag: (0.5 * 20 + 75) * (straight 3 * 0.05 + 0.75) = 76.5 -> 76.5^2 * 0.0005 toward the batter
+		Assert.Equal(BallManager.BallState.THROWING, BallManager.Instance.GetBallState());
+		Assert.Equal("球速 : 2.92", TextOf(BallManager.Instance, "debugBallSpeedText"));
+		Assert.True(BallManager.Instance.GetBall().GetRigidbody().velocity.z < -2.9f);
+		Run("trigger Ball NoHit", "seconds 0.5");
+		Assert.Equal(1, BallCountManager.Instance.GetBallCount());
+	}
+
+	[Fact]
+	public void ThreeStrikesMakeAnOutAndBringTheNextBatter()
+	{
+		ToMatch();
+		Run(STRIKE);
+		// a swing and a miss: the swung bat reaches the stop trigger and is reset
+		Run(WAIT_PITCH, "tap StageCamera");
+		Assert.Equal(BatManager.BatState.SWING, BatManager.Instance.GetBatState());
+		Run("trigger StopBat Bat");
+		Assert.Equal(BatManager.BatState.SWING_END, BatManager.Instance.GetBatState());
+		Run("trigger Ball NoHit", "seconds 2.2");
+		Run(WAIT_PITCH, "trigger Ball Strike", "trigger Ball NoHit");
+		Assert.Equal(3, BallCountManager.Instance.GetStrikeCount());
+		Run("seconds 2.2");
+		Assert.Equal(1, BallCountManager.Instance.GetOutCount());
+		Assert.Equal("バッターアウト", Text());
+		Run("seconds 2");
+		Assert.Equal(0, BallCountManager.Instance.GetStrikeCount());
+		Assert.Equal(2, MainGameManager.Instance.GetBattingOrder());
+	}
+
+	[Fact]
+	public void SingleMovesTheBatterToFirst()
+	{
+		ToMatch();
+		Run(Hit("1BaseHit"));
+		Assert.Equal("ヒット", Text());
+		Run("seconds 2.2");
+		Assert.True(RunnerManager.Instance.IsOnBaseRunner(1));
+		Assert.Equal(1, RunnerManager.Instance.GetRunnerNum());
+		Assert.True(Obj(RunnerDisplay.Instance, "Base/RunnerIcon1").activeSelf);
+		Assert.Equal(2, MainGameManager.Instance.GetBattingOrder());
+	}
+
+	[Fact]
+	public void HomeRunScoresTheBatter()
+	{
+		ToMatch();
+		RunAll(Hit("HomeRun"), new[] { "seconds 0.5" });
+		Assert.Equal("ホームラン", Text());
+		Assert.Equal(0, ScoreManager.Instance.GetTotalScore(0));
+		Run("seconds 4.5");
+		Assert.Equal(1, ScoreManager.Instance.GetTotalScore(0));
+		Assert.Equal("1", TextOf(ScoreManager.Instance, "topScoreText"));
+	}
+
+	[Fact]
+	public void ThreeOutsChangeSidesClearTheBasesAndSwapTheDefence()
+	{
+		ToMatch();
+		RunAll(Hit("1BaseHit"), new[] { "seconds 2.2" }, Hit("Out"), new[] { "seconds 2.2" }, Hit("Out"), new[] { "seconds 2.2" }, Hit("Out"));
+		Assert.Equal(3, BallCountManager.Instance.GetOutCount());
+		Run("seconds 2.2");
+		Assert.Equal("チェンジ", Text());
+		Assert.Equal(MainGameManager.InningType.BOTTOM, MainGameManager.Instance.GetNowInningType());
+		Assert.Equal(MainGameManager.TurnType.DEFENSE, MainGameManager.Instance.GetPlayerTurn(0));
+		Run("seconds 5.2");
+		Assert.Equal(MainGameManager.GameState.BALL_PITCH, MainGameManager.Instance.GetGameState());
+		Assert.Equal(0, RunnerManager.Instance.GetRunnerNum());
+		Assert.Equal(UniformListManager.Instance.GetUniformMaterial(GameSaveData.GetSelectUniformNo(0)), Obj(CatcherManager.Instance, "Catcher").GetComponent<Renderer>().sharedMaterial);
+		Assert.True(Obj(PitcherUI.Instance, "PitcherArrow").activeSelf);
+		Assert.NotNull(Obj(BatManager.Instance, "Batter/bat_" + SchoolData.GetCommonCharacterBatNo(1, 0).ToString("00") + "(Clone)"));
+	}
+
+	[Fact]
+	public void LastInningEndsInTheResultWithTheWinPointsSavedAndRetryStartsAgain()
+	{
+		ToMatch();
+		int points = GameSaveData.GetHavePoint();
+		Run("call ScoreManager.AddScore 0");
+		for (int i = 0; i < 5; i++) Run(CHANGE);
+		Assert.Equal(MainGameManager.InningType.BOTTOM, MainGameManager.Instance.GetNowInningType());
+		Run("call MainGameManager.DebugChangeTurn", "seconds 2.2");
+		Assert.Equal(MainGameManager.GameState.RESULT, MainGameManager.Instance.GetGameState());
+		Assert.Equal("ゲームセット", Text());
+		Run("seconds 2.6");
+		Assert.True(Obj(ResultManager.Instance, "Result").activeSelf);
+		Assert.NotNull(Obj(ResultManager.Instance, "Result/ResultEffectAnchor/TextWinEffect(Clone)"));
+		Assert.Equal(points + 30, GameSaveData.GetHavePoint());
+		Run("seconds 2.1");
+		Assert.Contains("30Pを", Obj(DM.Instance, "mDialogText").GetComponent<TextMesh>().text);
+		Run("call DMButton.ClickButton", "call ResultManager.ClickRetryButton", "seconds 3");
+		Assert.Equal(MainGameManager.GameState.START, MainGameManager.Instance.GetGameState());
+		Assert.Equal(0, ScoreManager.Instance.GetTotalScore(0));
+	}
+
+	[Fact]
+	public void TenRunLeadAfterAnInningIsACalledGame()
+	{
+		ToMatch();
+		for (int i = 0; i < 10; i++) Run("call ScoreManager.AddScore 0");
+		Run(CHANGE);
+		Run("call MainGameManager.DebugChangeTurn", "seconds 4.8");
+		Assert.Equal(MainGameManager.GameState.RESULT, MainGameManager.Instance.GetGameState());
+		Assert.True(MainGameManager.Instance.IsCalledGame());
+		Assert.True(Obj(ResultManager.Instance, "Result/Score/CalledGameIcon").activeSelf);
+		Assert.Equal("／", TextOf(InterimReportManager.Instance.GetScoreObj(), "TopScore2"));
+	}
+
+	[Fact]
+	public void CpuHomeRunInTheLastBottomIsAWalkOff()
+	{
+		ToMatch();
+		int points = GameSaveData.GetHavePoint();
+		for (int i = 0; i < 5; i++) Run(CHANGE);
+		// the user pitches; the ball enters the CPU batter's zone, it swings and hits a home run
+		Run("seconds 0.5", "drag Pitch_STRAIGHT 0 -100", "trigger BatManager Ball", "collide Batter Ball", "trigger Ball HomeRun", "collide Ball PocketFloor", "seconds 0.5");
+		Assert.True(ScoreManager.Instance.IsWalkOffGame(1));
+		Assert.Equal(5, HomerunTeammateChara.Instance.GetCharaNum());
+		Run("seconds 12");
+		Assert.Equal(MainGameManager.GameState.RESULT, MainGameManager.Instance.GetGameState());
+		Assert.Equal(0, BallCountManager.Instance.GetOutCount());
+		Assert.NotNull(Obj(ResultManager.Instance, "Result/ResultEffectAnchor/TextLoseEffect(Clone)"));
+		Assert.Equal(points, GameSaveData.GetHavePoint());
+	}
+
+	[Fact]
+	public void RouletteWithARunnerAddsTheDoublePlayAndFavoursTheUserInTheFirstMatches()
+	{
+		ToMatch();
+		Assert.Equal(1, PlayerPrefs.GetInt("PREF_MATCH_CNT"));
+		RunAll(Hit("1BaseHit"), new[] { "seconds 2.2" });
+		// a ball deflected by a fielder into foul ground goes to the roulette
+		Run(WAIT_PITCH, "tap StageCamera", "collide Batter Ball", "collide Ball Fielder", "trigger Ball Foul");
+		Assert.Equal(MainGameManager.GameState.ROULETTE, MainGameManager.Instance.GetGameState());
+		Assert.True(Obj(HitCheckRouletteManager.Instance, "Roulette/RouletteDoublePlay").activeSelf);
+		// {30,5,50,15} with +25 single / -25 out for the first three matches
+		Assert.Equal(new[] { 55, 5, 25, 15 }, (int[])SceneData.Get(HitCheckRouletteManager.Instance, "stopRouletteStopPerTableTemp"));
+		Run("seconds 5");
+		int no = HitCheckRouletteManager.Instance.GetStopRouletteNo();
+		Assert.Equal(new[] { "ヒット", "ツーベース", "アウト", "ダブルプレー" }[no], Text());
+		Assert.Equal(no == 2 ? 1 : no == 3 ? 2 : 0, BallCountManager.Instance.GetOutCount());
+	}
+
+	[Fact]
+	public void CpuPitchesOnlyTheTypesItsPitcherHas()
+	{
+		ToMatch();
+		CpuArtificialIntelligence cpu = CpuArtificialIntelligence.Instance;
+		while (!cpu.CpuPitchAction()) { }   // the pitch it is about to throw
+		System.Func<int[], GameDataParams.PitchType[]> pitches = param =>
+		{
+			SchoolData.SetPitchTypeParams(0, param, SchoolData.DataType.ENEMY, false);
+			SceneData.Set(cpu, "isPitchActionInit", false);
+			return Enumerable.Range(0, 100).Select(i => { while (!cpu.CpuPitchAction()) { } return cpu.GetPitchingData().pitchType; }).ToArray();
+		};
+		// only a straight: never a breaking ball
+		Assert.All(pitches(new[] { 0, 0, 3, 0, 0 }), t => Assert.Equal(GameDataParams.PitchType.STRAIGHT, t));
+		// a curve besides: sometimes the curve (by the breaking-ball rate), never a type it lacks
+		GameDataParams.PitchType[] mixed = pitches(new[] { 4, 0, 3, 0, 0 });
+		Assert.Contains(GameDataParams.PitchType.CURVE, mixed);
+		Assert.Contains(GameDataParams.PitchType.STRAIGHT, mixed);
+		Assert.All(mixed, t => Assert.True(t == GameDataParams.PitchType.CURVE || t == GameDataParams.PitchType.STRAIGHT));
+	}
+}
