@@ -23,6 +23,7 @@ namespace StandInPlayer
             Engine.Reset();
             Engine.Output = output;
             Application.persistentDataPath = dataDir;
+            StaticFields.Restart();
             Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
             UnityEngine.Random.InitState(seed ?? Environment.TickCount);
             Time.timeScale = 1f;
@@ -186,9 +187,19 @@ namespace StandInPlayer
             if (at >= 0) { objectName = typeName.Substring(at + 1); typeName = typeName.Substring(0, at); }
             Type type = FindType(typeName);
             if (type == null) { mOutput("[Player] no type " + typeName); return; }
-            MethodInfo mi = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(m => m.Name == method && ParamsFit(m, args.Count)).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
-            if (mi == null) { mOutput("[Player] no method " + typeName + "." + method + " taking " + args.Count + " arguments"); return; }
+            // the first method of that name whose parameters take the arguments
+            MethodInfo mi = null;
+            object[] values = null;
+            foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(m => m.Name == method && ParamsFit(m, args.Count)).OrderBy(m => m.GetParameters().Length))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                try { values = ps.Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray(); }
+                catch (Exception) { continue; }
+                mi = m;
+                break;
+            }
+            if (mi == null) { mOutput("[Player] no method " + typeName + "." + method + " taking " + string.Join(" ", args)); return; }
             object instance = null;
             if (!mi.IsStatic)
             {
@@ -196,9 +207,6 @@ namespace StandInPlayer
                     .Where(c => objectName == null || c.gameObject.name == objectName).Skip(nth).FirstOrDefault();
                 if (instance == null) { mOutput("[Player] no active " + typeName + (objectName != null ? " on " + objectName : "")); return; }
             }
-            ParameterInfo[] ps = mi.GetParameters();
-            var values = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++) values[i] = i < args.Count ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
             try
             {
                 object r = mi.Invoke(instance, values);

@@ -59,6 +59,8 @@ namespace StandInPlayer
             // a right-handed batter stands on the third-base side (-x)
             stage.batterAnchor = new[] { At(Child<Transform>(stage, "Batter_LEFT"), new Vector3(0.35f, 0f, 0f)),
                 At(Child<Transform>(stage, "Batter_RIGHT"), new Vector3(-0.35f, 0f, 0f)) };
+            // the desk the game is played on (tag "Desk"): a ball that lands on it rolls and slows down (BallScript.OnCollisionStay)
+            Tagged(Child<BoxCollider>(stage, "Desk"), BallManager.TAG_DESK);
             return stage.gameObject;
         }
 

@@ -33,17 +33,17 @@ namespace StandInPlayer
             OnlineRankingScreen(ranking);
 
             // the dialogs start hidden; their panels are indexed by their own DIALOG_TYPE
-            scene.accessFailedDialog = Dialog<OnlineAccessFailedDialog>(scene, "OnlineAccessFailedDialog", 1);
-            scene.battleDialog = Dialog<OnlineBattleDialog>(scene, "OnlineBattleDialog", Count<OnlineBattleDialog.DIALOG_TYPE>());
-            Set(scene.battleDialog, "mRewardManager", RewardDialog<OnlineRewardManager>(scene.battleDialog, "mRewardManager"));
-            scene.editableDialog = Dialog<OnlineEditableDialog>(scene, "OnlineEditableDialog", Count<OnlineEditableDialog.DIALOG_TYPE>());
-            scene.serverDialog = Dialog<OnlineServerDialog>(scene, "OnlineServerDialog", Count<OnlineServerDialog.DIALOG_TYPE>());
-            scene.rankingDialog = Dialog<OnlineRankingDialog>(scene, "OnlineRankingDialog", Count<OnlineRankingDialog.DIALOG_TYPE>());
-            scene.pointDialog = Dialog<OnlinePointDialog>(scene, "OnlinePointDialog", 1);
-            OnlineHelpDialog help = Dialog<OnlineHelpDialog>(scene, "OnlineHelpDialog", Count<OnlineHelpDialog.DIALOG_TYPE>());
+            scene.accessFailedDialog = OnDialog<OnlineAccessFailedDialog>(scene, "OnlineAccessFailedDialog", 1);
+            scene.battleDialog = OnDialog<OnlineBattleDialog>(scene, "OnlineBattleDialog", OnCount<OnlineBattleDialog.DIALOG_TYPE>());
+            Set(scene.battleDialog, "mRewardManager", OnRewardDialog<OnlineRewardManager>(scene.battleDialog, "mRewardManager"));
+            scene.editableDialog = OnDialog<OnlineEditableDialog>(scene, "OnlineEditableDialog", OnCount<OnlineEditableDialog.DIALOG_TYPE>());
+            scene.serverDialog = OnDialog<OnlineServerDialog>(scene, "OnlineServerDialog", OnCount<OnlineServerDialog.DIALOG_TYPE>());
+            scene.rankingDialog = OnDialog<OnlineRankingDialog>(scene, "OnlineRankingDialog", OnCount<OnlineRankingDialog.DIALOG_TYPE>());
+            scene.pointDialog = OnDialog<OnlinePointDialog>(scene, "OnlinePointDialog", 1);
+            OnlineHelpDialog help = OnDialog<OnlineHelpDialog>(scene, "OnlineHelpDialog", OnCount<OnlineHelpDialog.DIALOG_TYPE>());
             // one help page per screen
             foreach (string pages in new[] { "profilePage", "mainPage", "rankingPage" })
-                Set(help, pages, new[] { Hidden(help, pages + "0") });
+                Set(help, pages, new[] { OnHidden(help, pages + "0") });
             scene.helpDialog = help;
             scene.debugFailed = Child<OnlineDebugAccessFailed>(scene, "OnlineDebugAccessFailed");
             // the debug panel with one button per NiftyNetwork call
@@ -56,13 +56,13 @@ namespace StandInPlayer
         /// the team plate with the children the code finds by name.</summary>
         private static void OnlineProfileScreen(Scene_Online scene, OnlineProfile profile)
         {
-            GameObject frame = Hidden(profile, "Frame");
+            GameObject frame = OnHidden(profile, "Frame");
             Set(profile, "Frame", frame);
-            GameObject profileFrame = Obj(frame, "profileFrame");
+            GameObject profileFrame = OnNode(frame, "profileFrame");
             Set(profile, "profileFrame", profileFrame);
-            Set(profile, "eraserFrame", Obj(frame, "eraserFrame"));
-            Set(profile, "buttonFrame", Obj(frame, "buttonFrame"));
-            Set(profile, "changeButtonFrame", Obj(frame, "changeButtonFrame"));
+            Set(profile, "eraserFrame", OnNode(frame, "eraserFrame"));
+            Set(profile, "buttonFrame", OnNode(frame, "buttonFrame"));
+            Set(profile, "changeButtonFrame", OnNode(frame, "changeButtonFrame"));
 
             OnlineProfileUser user = Child<OnlineProfileUser>(profileFrame.transform, "OnlineProfileUser");
             Set(profile, "profileUser", user);
@@ -98,12 +98,12 @@ namespace StandInPlayer
             OnlineProfileList list = Root<OnlineProfileList>("OnlineProfileList");
             list.ProfileColor = new[] { new Color(0.254f, 0.450f, 0.847f), Color.white };
             // hidden until Show has checked that the field may be edited
-            Set(list, "Frame", Hidden(list, "Frame"));
-            GameObject dialog = Hidden(list, "dialog");
+            Set(list, "Frame", OnHidden(list, "Frame"));
+            GameObject dialog = OnHidden(list, "dialog");
             Set(list, "dialog", dialog);
             ScrollRect scroll = Child<ScrollRect>(dialog.transform, "scrollRect");
             list.scrollRect = scroll;
-            OnlineSetProfileList rows = ScrollList<OnlineSetProfileList>(scroll, 80f, row => row.AddComponent<OnlineProfileBase>());
+            OnlineSetProfileList rows = OnScrollList<OnlineSetProfileList>(scroll, 80f, row => row.AddComponent<OnlineProfileBase>());
             Set(rows, "scrollRect", scroll);
             Set(list, "profileList", rows);
             return list;
@@ -112,17 +112,17 @@ namespace StandInPlayer
         /// <summary>Home: the two profile cards and the Japan map under the screen's frame.</summary>
         private static void OnlineMainScreen(OnlineMain main)
         {
-            GameObject frame = Hidden(main, "Frame");
+            GameObject frame = OnHidden(main, "Frame");
             Set(main, "Frame", frame);
-            GameObject japanFrame = Obj(frame, "japanFrame");
+            GameObject japanFrame = OnNode(frame, "japanFrame");
             Set(main, "japanFrame", japanFrame);
-            foreach (string f in new[] { "rivalUserFrame", "myUserFrame", "buttonFrame" }) Set(main, f, Obj(frame, f));
-            Set(main, "myUser", Child<OnlineUser>(((GameObject)Get(main, "myUserFrame")).transform, "myUser"));
-            OnlineUser rival = Child<OnlineUser>(((GameObject)Get(main, "rivalUserFrame")).transform, "rivalUser");
+            foreach (string f in new[] { "rivalUserFrame", "myUserFrame", "buttonFrame" }) Set(main, f, OnNode(frame, f));
+            Set(main, "myUser", Child<OnlineUser>(((GameObject)OnField(main, "myUserFrame")).transform, "myUser"));
+            OnlineUser rival = Child<OnlineUser>(((GameObject)OnField(main, "rivalUserFrame")).transform, "rivalUser");
             Set(rival, "myFlg", false);
             Set(main, "rivalUser", rival);
             Set(main, "japan", JapanMap(japanFrame));
-            Set(main, "onlineRankingRewardManager", RewardDialog<OnlineRankingRewardManager>(main, "onlineRankingRewardManager"));
+            Set(main, "onlineRankingRewardManager", OnRewardDialog<OnlineRankingRewardManager>(main, "onlineRankingRewardManager"));
         }
 
         /// <summary>The Japan map: one marker per prefecture of OnlineUserData.AddressList, the crosshair and its four lines.</summary>
@@ -131,14 +131,14 @@ namespace StandInPlayer
             OnlineJapan japan = Child<OnlineJapan>(parent.transform, "OnlineJapan");
             japan.japan = Child<Image>(japan, "japan");
             Set(japan, "addressObject", Enumerable.Range(0, OnlineUserData.AddressList.Length)
-                .Select(i => Obj(japan.japan, "address" + i)).ToArray());
-            GameObject target = Obj(japan, "target");
+                .Select(i => OnNode(japan.japan, "address" + i)).ToArray());
+            GameObject target = OnNode(japan, "target");
             Set(japan, "target", target);
             foreach (OnlineJapanLine.STATE_TYPE side in Enum.GetValues(typeof(OnlineJapanLine.STATE_TYPE)))
             {
                 OnlineJapanLine line = Child<OnlineJapanLine>(japan, "line_" + side);
                 line.StateType = side;
-                Set(line, "obj", Obj(line, "obj"));
+                Set(line, "obj", OnNode(line, "obj"));
                 Set(line, "target", target);
             }
             return japan;
@@ -147,12 +147,12 @@ namespace StandInPlayer
         /// <summary>Rankings: the screen and the weekly ranking panel prefab it instantiates under dailyParent.</summary>
         private static void OnlineRankingScreen(OnlineRanking ranking)
         {
-            GameObject frame = Hidden(ranking, "Frame");
+            GameObject frame = OnHidden(ranking, "Frame");
             Set(ranking, "Frame", frame);
-            Set(ranking, "buttonFrame", Obj(frame, "buttonFrame"));
-            Set(ranking, "dailyParent", Obj(frame, "dailyParent"));
+            Set(ranking, "buttonFrame", OnNode(frame, "buttonFrame"));
+            Set(ranking, "dailyParent", OnNode(frame, "dailyParent"));
             Set(ranking, "weeklyRanking", DailyRankingPrefab());
-            Set(ranking, "onlineRankingRewardListManager", RewardDialog<OnlineRankingRewardListManager>(ranking, "onlineRankingRewardListManager"));
+            Set(ranking, "onlineRankingRewardListManager", OnRewardDialog<OnlineRankingRewardListManager>(ranking, "onlineRankingRewardListManager"));
             Child<OnlineChart>(frame.transform, "OnlineChart");
         }
 
@@ -161,30 +161,30 @@ namespace StandInPlayer
         private static OnlineDailyRanking DailyRankingPrefab()
         {
             OnlineDailyRanking panel = Root<OnlineDailyRanking>("OnlineDailyRanking");
-            GameObject frame = Obj(panel, "Frame");
+            GameObject frame = OnNode(panel, "Frame");
             Set(panel, "Frame", frame);
-            GameObject dialog = Obj(frame, "dialog");
+            GameObject dialog = OnNode(frame, "dialog");
             Set(panel, "dialog", dialog);
             ScrollRect scroll = Child<ScrollRect>(dialog.transform, "scrollRect");
             panel.scrollRect = scroll;
             panel.scrollbar = Child<Scrollbar>(dialog.transform, "scrollbar");
-            OnlineSetRanking rows = ScrollList<OnlineSetRanking>(scroll, 83f, row => row.AddComponent<OnlineRankBase>());
+            OnlineSetRanking rows = OnScrollList<OnlineSetRanking>(scroll, 83f, row => row.AddComponent<OnlineRankBase>());
             Set(rows, "scrollRect", scroll);
             Set(panel, "onlineSetRanking", rows);
-            Set(panel, "tabText", Enumerable.Range(0, Count<NiftyNetwork.RANKING_KIND>())
+            Set(panel, "tabText", Enumerable.Range(0, OnCount<NiftyNetwork.RANKING_KIND>())
                 .Select(i => Child<Text>(Child<Image>(dialog.transform, "tab" + i), "text")).ToArray());
             return panel;
         }
 
         // ---------------- helpers ----------------
         /// <summary>An InfiniteScroll list (the scroll view's content) with its IInfiniteScrollSetup and the row template.</summary>
-        private static T ScrollList<T>(ScrollRect scroll, float rowHeight, Action<GameObject> row) where T : Component
+        private static T OnScrollList<T>(ScrollRect scroll, float rowHeight, Action<GameObject> row) where T : Component
         {
-            GameObject content = Obj(scroll, "list");
+            GameObject content = OnNode(scroll, "list");
             content.AddComponent<RectTransform>();
             InfiniteScroll infinite = content.AddComponent<InfiniteScroll>();
             T setup = content.AddComponent<T>();
-            GameObject item = Obj(content, "itemBase");
+            GameObject item = OnNode(content, "itemBase");
             RectTransform rt = item.AddComponent<RectTransform>();
             rt.sizeDelta = new Vector2(rt.sizeDelta.x, rowHeight);
             row(item);
@@ -193,11 +193,11 @@ namespace StandInPlayer
         }
 
         /// <summary>A dialog: its script, its Frame and its panels (one per dialog type), all hidden until shown.</summary>
-        private static T Dialog<T>(Component parent, string name, int panels) where T : MonoBehaviour
+        private static T OnDialog<T>(Component parent, string name, int panels) where T : MonoBehaviour
         {
             T d = Child<T>(parent, name);
-            Set(d, "Frame", Hidden(d, "Frame"));
-            GameObject[] dialogs = Enumerable.Range(0, panels).Select(i => Hidden(d, "dialog" + i)).ToArray();
+            Set(d, "Frame", OnHidden(d, "Frame"));
+            GameObject[] dialogs = Enumerable.Range(0, panels).Select(i => OnHidden(d, "dialog" + i)).ToArray();
             if (typeof(T).GetField("dialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).FieldType.IsArray)
                 Set(d, "dialog", dialogs);
             else
@@ -206,27 +206,27 @@ namespace StandInPlayer
         }
 
         /// <summary>A reward dialog manager with its dialog and the block behind it, hidden until it shows a reward.</summary>
-        private static T RewardDialog<T>(Component parent, string name) where T : MonoBehaviour
+        private static T OnRewardDialog<T>(Component parent, string name) where T : MonoBehaviour
         {
             T d = Child<T>(parent, name);
-            Set(d, "mRewardDialog", Hidden(d, "mRewardDialog"));
-            Set(d, "mBackBlock", Hidden(d, "mBackBlock"));
+            Set(d, "mRewardDialog", OnHidden(d, "mRewardDialog"));
+            Set(d, "mBackBlock", OnHidden(d, "mBackBlock"));
             return d;
         }
 
-        private static GameObject Obj(Component parent, string name) { return Child<Transform>(parent, name).gameObject; }
+        private static GameObject OnNode(Component parent, string name) { return Child<Transform>(parent, name).gameObject; }
 
-        private static GameObject Obj(GameObject parent, string name) { return Obj(parent.transform, name); }
+        private static GameObject OnNode(GameObject parent, string name) { return OnNode(parent.transform, name); }
 
-        private static GameObject Hidden(Component parent, string name)
+        private static GameObject OnHidden(Component parent, string name)
         {
-            GameObject g = Obj(parent, name);
+            GameObject g = OnNode(parent, name);
             g.SetActive(false);
             return g;
         }
 
-        private static object Get(object target, string field) { return UnityEngine.StandIn.SceneData.Get(target, field); }
+        private static object OnField(object target, string field) { return UnityEngine.StandIn.SceneData.Get(target, field); }
 
-        private static int Count<TEnum>() where TEnum : struct, Enum { return Names<TEnum>().Count; }
+        private static int OnCount<TEnum>() where TEnum : struct, Enum { return Names<TEnum>().Count; }
     }
 }

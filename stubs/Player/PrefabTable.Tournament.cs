@@ -120,12 +120,13 @@ namespace StandInPlayer
             return dialog;
         }
 
-        /// <summary>The fireworks: a manager with its spawn area, its list of three kinds (the prefectural stage uses kind 0,
+        /// <summary>The fireworks: a manager with its launch area, its list of three kinds (the prefectural stage uses kind 0,
         /// the regional 0-2, the national all), each a prefab of one particle system that destroys itself.</summary>
         private static FireWorksManager TnFireWorks(Component parent)
         {
             FireWorksManager manager = Child<FireWorksManager>(parent, "fireWorksManager");
             manager.gameObject.AddComponent<BoxCollider2D>();
+            manager.IsLoop = true;      // launches until the production stops it (IsPlay = false, then FadeOut)
             FireWorksList list = Child<FireWorksList>(manager, "fireWorksList");
             var kinds = new FireWorksEffect[3];
             for (int i = 0; i < kinds.Length; i++)

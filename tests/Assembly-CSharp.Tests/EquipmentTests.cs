@@ -8,23 +8,30 @@ public class EquipmentTests : GameTest
 	const string BAT_IN_USE = "他の選手がすべて使用してい\nるため使用できません";
 	const string UNIFORM_IN_USE = "他のチームがすべて使用してい\nるため使用できません";
 
-	/// <summary>Title, game mode, inning select (a blank scene here: its button is the call) and bat select, first help closed.
-	/// (GameSaveData's in-memory state outlives a Player in this process: the edit flag starts off as in a new app.)</summary>
-	void ToBatSelect(string mode, params string[] setup)
+	/// <summary>Boots, takes the login bonus and closes the title's first help (as TitleTests does).</summary>
+	void ToTitle()
 	{
 		Player.Boot();
-		Run(setup);
-		Run("seconds 4", "call GameSaveData.SetEditSchoolData false", "call GameSaveData.SetSelectMainGameMode " + mode, "call SceneManager.NextScene INNING_SELECT", "seconds 1.2",
-			"call SceneManager.NextScene BAT_SELECT", "seconds 1.2", "call SimpleDialogBase@batSelectHelpDialog.ClickCloseBtn", "seconds 0.5");
+		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn");
 	}
 
-	/// <summary>Title, school edit of school 0 (its first help closed).</summary>
+	/// <summary>Title's one-player or two-player button, inning select (a blank scene here: its button is the call), bat select
+	/// with its first help closed; setup runs at the inning select. GameSaveData's in-memory state outlives a Player in this
+	/// process: the edit flag starts off.</summary>
+	void ToBatSelect(bool multi, params string[] setup)
+	{
+		ToTitle();
+		Run("call GameSaveData.SetEditSchoolData false", multi ? "call Scene_Title.ClickMultiBtn" : "call Scene_Title.ClickSingleBtn", "seconds 1.2");
+		Run(setup);
+		Run("call SceneManager.NextScene BAT_SELECT", "seconds 1.2", "call SimpleDialogBase@batSelectHelpDialog.ClickCloseBtn", "seconds 0.5");
+	}
+
+	/// <summary>Title's school edit button, school 0, its first help closed.</summary>
 	void ToSchoolEdit(params string[] setup)
 	{
-		Player.Boot();
+		ToTitle();
 		Run(setup);
-		Run("seconds 4", "call GameSaveData.SetSelectMainGameMode SCHOOL_EDIT", "call SceneManager.NextScene SCHOOL_EDIT_SELECT", "seconds 1.2",
-			"call Scene_SchoolEditSelect.ClickSelectBtn 0", "seconds 1.2", "key Escape", "seconds 0.5");
+		Run("call Scene_Title.ClickSchoolEditBtn", "seconds 1.2", "tap selectBtn0", "seconds 1.2", "call Scene_Help.ClickCloseBtn", "seconds 0.5");
 	}
 
 	/// <summary>The no-th bat or uniform button on the screen: its frame's click, wired by BatSelectBtn/UniformSelectBtn.SetData.</summary>
@@ -37,7 +44,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void SingleBatChosenColourCycledAndTakenToTheMatch()
 	{
-		ToBatSelect("SINGLE", "call GameSaveData.AddBatHaveNum 5 1 true COLOR_0", "call GameSaveData.AddBatHaveNum 5 1 true COLOR_2");
+		ToBatSelect(false, "call GameSaveData.AddBatHaveNum 5 1 true COLOR_0", "call GameSaveData.AddBatHaveNum 5 1 true COLOR_2");
 		Run(Tap(5), Tap(5));
 		Assert.Equal("バット6", GameObject.Find("batNameText").GetComponent<TMPro.TextMeshPro>().text);
 		Assert.Equal(5, GameSaveData.GetSelectBatNo(-1));
@@ -51,7 +58,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void LockedBatIsRefusedAndReturnRestoresTheOldBat()
 	{
-		ToBatSelect("SINGLE");
+		ToBatSelect(false);
 		int before = GameSaveData.GetSelectBatNo(-1);
 		Run(Tap(7), "call Scene_BatSelect.ClickDecisionBtn");
 		Assert.Equal(7, GameSaveData.GetSelectBatNo(-1));   // a locked bat is kept as chosen (the code saves every tap) but not taken
@@ -79,7 +86,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void MultiPlayersChooseBatsAndUniformThenAreaSelect()
 	{
-		ToBatSelect("MULTI", "call GameSaveData.SetIsVsCpu false", "call GameSaveData.AddBatHaveNum 3 1 true");
+		ToBatSelect(true, "call GameSaveData.AddBatHaveNum 3 1 true");
 		Run(Tap(3), "call Scene_BatSelect.ClickDecisionBtn");
 		Assert.Equal("please_choice_bat_1", GameObject.Find("pleaseChoiceBat").GetComponent<tk2dSprite>().CurrentSpriteName);
 
@@ -97,7 +104,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void MultiAgainstCpuDrawsTheCpuBat()
 	{
-		ToBatSelect("MULTI", "call GameSaveData.SetIsVsCpu true");
+		ToBatSelect(true, "call GameSaveData.SetIsVsCpu true");   // the title sets two players: the inning select (blank) would set a CPU
 		Run(Tap(0), "call Scene_BatSelect.ClickDecisionBtn");
 		int cpuBat = GameSaveData.GetSelectBatNo(1);
 		Assert.InRange(cpuBat, 0, GameDataParams.BAT_NUM * 3 / 5 - 1);   // COMMON draws from the first 3/5 of the bats
@@ -112,12 +119,12 @@ public class EquipmentTests : GameTest
 	public void InUseRuleRefusesWhatOtherPlayersOrTeamsUseUp()
 	{
 		ToSchoolEdit("call GameSaveData.AddBatHaveNum 3 1 true");
-		Run("call Scene_SchoolEdit.ClickBatBtn 0", "seconds 1.2", "call SimpleDialogBase@batSelectHelpDialog.ClickCloseBtn", "seconds 0.5",
+		Run("call CharacterDataPlate#0.ClickBatBtn", "seconds 1.2", "call SimpleDialogBase@batSelectHelpDialog.ClickCloseBtn", "seconds 0.5",
 			Tap(3), "call Scene_BatSelect.ClickDecisionBtn", "seconds 1.2");
 		Assert.Equal(SceneManager.SceneType.SCHOOL_EDIT, Now());
 
 		// the one copy of bat 3 is the first player's now; bat 0 (36 copies, 35 other users) is still free for the second
-		Run("call Scene_SchoolEdit.ClickBatBtn 1", "seconds 1.2", Tap(3), "call Scene_BatSelect.ClickDecisionBtn");
+		Run("call CharacterDataPlate#1.ClickBatBtn", "seconds 1.2", Tap(3), "call Scene_BatSelect.ClickDecisionBtn");
 		Assert.Equal(BAT_IN_USE, Dialog());
 		Run("key Escape", Tap(0), "call Scene_BatSelect.ClickDecisionBtn", "seconds 1.2");
 		Assert.Equal(SceneManager.SceneType.SCHOOL_EDIT, Now());
@@ -134,7 +141,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void LockedBatsTellHowToUnlockThemAndAllUnlockOpensEveryColour()
 	{
-		ToBatSelect("SINGLE", "call GameSaveData.AddBatHaveNum 4 1 true COLOR_1");
+		ToBatSelect(false, "call GameSaveData.AddBatHaveNum 4 1 true COLOR_1");
 		BatSelectBtn[] buttons = (BatSelectBtn[])UnityEngine.StandIn.SceneData.Get(Object.FindObjectOfType<Scene_BatSelect>(), "selectBatBtn");
 		Assert.True(buttons[0].IsUnlock());
 		Assert.False(buttons[4].IsUnlock());   // only another colour of bat 4 is owned

@@ -13,13 +13,16 @@ public class MatchTests : GameTest
 	// a debug change (three outs) and the interim report until the next pitch state
 	private static readonly string[] CHANGE = { "call MainGameManager.DebugChangeTurn", "seconds 7.3" };
 
-	/// <summary>From the start to the match as a single player (3 innings), past the first-time help, to the first pitch.</summary>
-	private void ToMatch()
+	/// <summary>From the start through the title (login bonus, help, "single player") to the match (3 innings), past the
+	/// first-time help, to the first pitch. The inning select has no script: its choice and its way on are called.</summary>
+	private void ToMatch(bool closeHelp = true)
 	{
 		Player.Boot();
-		Run("seconds 4", "call GameSaveData.SetSelectMainGameMode SINGLE", "call GameSaveData.SetIsVsCpu true",
-			"call GameSaveData.SetSelectInningIndex 0", "call GameSaveData.SetFirstPlayerFirstAttack true",
+		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn",
+			"call Scene_Title.ClickSingleBtn", "seconds 1.2", "call GameSaveData.SetSelectInningIndex 0",
+			"call GameSaveData.SetFirstPlayerFirstAttack true",   // as a fresh program has it (only the online mode sets it)
 			"call SceneManager.NextScene MAIN_GAME", "seconds 3");
+		if (!closeHelp) return;
 		Assert.True(Scene_Help.Instance.IsOpen());
 		Run("call Scene_Help.ClickCloseBtn", "seconds 4.1");
 		Assert.Equal(MainGameManager.GameState.BALL_PITCH, MainGameManager.Instance.GetGameState());
@@ -44,8 +47,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void MatchStartsAfterTheHelpWithPlayBallTheOpponentTheStageAndTheFirstBat()
 	{
-		Player.Boot();
-		Run("seconds 4", "call GameSaveData.SetSelectMainGameMode SINGLE", "call SceneManager.NextScene MAIN_GAME", "seconds 3");
+		ToMatch(false);
 		Assert.Equal(MainGameManager.GameState.FIRST_HELP, MainGameManager.Instance.GetGameState());
 		Run("call Scene_Help.ClickCloseBtn", "seconds 2");
 		Assert.Equal("プレイボール", Text());
@@ -70,15 +72,18 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void UserPitchFliesAtTheSpeedOfTheDragAndTheStraightParam()
+	public void UserPitchFliesAtTheSpeedOfTheDragAndBreaksByItsType()
 	{
 		ToMatch();
 		Run(CHANGE);
-		Run("seconds 0.5", "drag Pitch_STRAIGHT 0 -100");
-		// a 100 px drag: (0.5 * 20 + 75) * (straight 3 * 0.05 + 0.75) = 76.5 -> 76.5^2 * 0.0005 toward the batter
+		Run("seconds 0.5", "drag Pitch_SLIDER 0 -100");
+		// a 100 px drag: (0.5 * 20 + 75) * (straight 3 * 0.05 + 0.75) * slider 0.8 = 61.2 -> 61.2^2 * 0.0005 toward the batter
 		Assert.Equal(BallManager.BallState.THROWING, BallManager.Instance.GetBallState());
-		Assert.Equal("球速 : 2.92", TextOf(BallManager.Instance, "debugBallSpeedText"));
-		Assert.True(BallManager.Instance.GetBall().GetRigidbody().velocity.z < -2.9f);
+		Assert.Equal("球速 : 1.87", TextOf(BallManager.Instance, "debugBallSpeedText"));
+		Assert.True(BallManager.Instance.GetBall().GetRigidbody().velocity.z < -1.8f);
+		// the slider's icon is left of the straight's: it breaks toward -x
+		Run("frames 20");
+		Assert.True(BallManager.Instance.GetBall().GetRigidbody().velocity.x < -0.001f);
 		Run("trigger Ball NoHit", "seconds 0.5");
 		Assert.Equal(1, BallCountManager.Instance.GetBallCount());
 	}
@@ -167,6 +172,19 @@ public class MatchTests : GameTest
 		Run("call DMButton.ClickButton", "call ResultManager.ClickRetryButton", "seconds 3");
 		Assert.Equal(MainGameManager.GameState.START, MainGameManager.Instance.GetGameState());
 		Assert.Equal(0, ScoreManager.Instance.GetTotalScore(0));
+	}
+
+	[Fact]
+	public void PauseStopsTheMatchAndShowsTheScoreBoardUntilReturn()
+	{
+		ToMatch();
+		Run("call Scene_MainGame.ClickPauseButton", "seconds 3.5");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(BallManager.BallState.STANDBY, BallManager.Instance.GetBallState());
+		Assert.Same(PauseManager.Instance.transform.Find("scoreAnchor"), InterimReportManager.Instance.GetScoreObj().transform.parent);
+		Run("call PauseManager.ClickReturnButton", WAIT_PITCH);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(BallManager.BallState.THROWING, BallManager.Instance.GetBallState());
 	}
 
 	[Fact]

@@ -175,7 +175,9 @@ public class OnlineTests : GameTest
 	public void TheServerRowDecidesWhetherTheGameMayGoOnline(string field, int value, string dialog, int panel)
 	{
 		ToTitle();
-		Find(new NCMBQuery<NCMBObject>("ServerData"))[0].Apply(o => { o[field] = value; o["android_message"] = "メンテナンス"; o.SaveAsync(null); });
+		NCMBObject server = Find(new NCMBQuery<NCMBObject>("ServerData"))[0];
+		server[field] = value;
+		server.SaveAsync(null);
 		ToOnline(false);
 		MonoBehaviour d = (MonoBehaviour)typeof(Scene_Online).GetField(dialog).GetValue(Online);
 		Assert.True(Field<GameObject>(d, "Frame").activeSelf);
@@ -236,9 +238,4 @@ public class OnlineTests : GameTest
 		Assert.Equal(16L, stored["totalLose"]);
 		Assert.Equal(43L, b["totalWin"]);                    // the saver sees the stored value
 	}
-}
-
-static class OnlineTestExtensions
-{
-	public static void Apply<T>(this T o, Action<T> a) { a(o); }
 }

@@ -38,7 +38,7 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
-	public void EntryDrawsABracketOfTheTeamAndSevenRivalsFromTheStore()
+	public void EntryDrawsTheTeamAgainstTheStoresTokyoSchoolAndSixMore()
 	{
 		ToTournament();
 		Assert.Equal(SceneManager.SceneType.TOURNAMENT, Now);
@@ -49,7 +49,32 @@ public class TournamentTests : GameTest
 		Assert.Equal(8, Enumerable.Range(0, 8).Select(School).Distinct().Count());
 		Assert.All(Enumerable.Range(0, 8), i => Assert.Equal(12, SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT)));
 		Assert.All(Enumerable.Range(0, 8), i => Assert.Equal(School(i), Text("schoolData" + i + "/schoolNameText0")));   // the roulette stopped on each
+		Assert.Equal("underlay16", GameObject.Find(SCENE + "schoolData" + pt + "/button").GetComponent<tk2dSlicedSprite>().CurrentSpriteName);
 		Assert.True(GameSaveData.IsLoadTournamentOpponent(Type.PREFECTURAL_COMPE));
+		Assert.Equal("はじめる", Text("startBtnText"));
+	}
+
+	[Fact]
+	public void AWonMatchAdvancesTheTeamAndTheCpuMatchesAreSimulated()
+	{
+		ToTournament();
+		int pt = GameSaveData.GetTournamentPtNo(), match = pt >> 1, side = pt & 1;
+		Run("call Scene_Tournament.ClickStartBtn", "seconds 3");
+		Assert.StartsWith("１回戦 第", Text("battleStartProduction/battleDataText"));
+		Assert.Equal(SchoolData.GetSchoolName(0), Text("battleStartProduction/schoolNameText" + side));
+		Run("tap " + SCENE + "battleStartProduction/back", "seconds 15", "call NativeAdManager@NativeAd0.ClickStart", "seconds 3");
+		Assert.Equal(SceneManager.SceneType.MAIN_GAME, Now);
+		Assert.Equal(School(pt ^ 1), SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.BATTLE_OPPONENT));
+		// the user's home run in the first top, then the innings go by to the result (3-inning match)
+		Run("call Scene_Help.ClickCloseBtn", "seconds 7.3", "tap StageCamera", "collide Batter Ball", "trigger Ball HomeRun", "collide Ball PocketFloor", "seconds 5");
+		for (int i = 0; i < 6; i++) Run("call MainGameManager.DebugChangeTurn", "seconds 7.3");
+		Run("call ResultManager.ClickBackButton", "seconds 6");
+		Assert.Equal(SceneManager.SceneType.TOURNAMENT, Now);
+		Assert.Equal(side, GameSaveData.GetTournamentBattleResult(0, match, Type.MAX));          // bracket order: the player's side won
+		Assert.Equal("1", Text("line0_" + match + "/pointText" + side));
+		Assert.Equal("0", Text("line0_" + match + "/pointText" + (1 - side)));
+		Assert.Equal(1, GameSaveData.GetTournamentBattleNum(Type.MAX));
+		Assert.All(Enumerable.Range(0, 4), j => Assert.True(GameSaveData.IsTournamentBattled(0, j, Type.MAX)));   // the other three played out
 		Assert.Equal("はじめる", Text("startBtnText"));
 	}
 
@@ -92,6 +117,23 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
+	public void TheNationalDrawsOneStoreSchoolPerRegionAndItsTitlePaysABat()
+	{
+		ToTournament();
+		GameSaveData.SetNowTournamentType(Type.NATIONAL_COMPE, true);
+		VisitAfter(2, 6);                                                                               // the national's day
+		Run("tap " + SCENE + "openProduction/fade", "seconds 3", "tap navigatorBack", "seconds 8");
+		Assert.Equal("全国大会", Text("headLineText"));
+		int pt = GameSaveData.GetTournamentPtNo();
+		Assert.Equal(new[] { 0, 14, 22, 26, 33, 38, 39 }, Enumerable.Range(0, 8).Where(i => i != pt).Select(i => SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT)).OrderBy(p => p));
+		int points = GameSaveData.GetHavePoint(), bat = GameDataParams.BAT_REWORD_UNLOCK_DESC.Keys.First();
+		Run("call Scene_Tournament.ClickDebugVictoryBtn", "seconds 3");
+		Assert.Equal(points + 1500, GameSaveData.GetHavePoint());
+		Assert.Equal(1, GameSaveData.GetBatHaveNum(bat, GameSaveData.BAT_COLOR_TYPE.COLOR_0));
+		Assert.False(GameSaveData.IsTournamentPt());
+	}
+
+	[Fact]
 	public void AMissedDayIsAForfeitAndANewCycleOpensThreeDaysOn()
 	{
 		ToTournament();
@@ -129,8 +171,11 @@ public class TournamentTests : GameTest
 	{
 		ToTournament();
 		int pt = GameSaveData.GetTournamentPtNo(), match = pt >> 1, side = pt & 1;
+		string[] drawn = Enumerable.Range(0, 8).Select(School).ToArray();
 		GameSaveData.SetTournamentBattleResult(3, 3, -1, -1, Type.MAX, true, true);
 		Run("call Scene_Tournament.ClickReturnBtn", "seconds 1.5", "call Scene_EventSelect.ClickEventBtn 1", "seconds 3");
+		Assert.Equal(drawn, Enumerable.Range(0, 8).Select(School));                                   // the same day: no new draw
+		Assert.Equal(pt, GameSaveData.GetTournamentPtNo());
 		Assert.Equal(2, GameSaveData.GetTournamentBattleResult(0, match, Type.PREFECTURAL_COMPE));
 		Assert.Equal("再試合", Text("startBtnText"));
 
@@ -156,5 +201,25 @@ public class TournamentTests : GameTest
 		Assert.Null(GameObject.Find(SCENE + "tournamentRewardDialog/light"));
 		Run("call Scene_Tournament.ClickHelpBtn", "seconds 0.5", "key Escape", "seconds 0.5", "key Escape", "seconds 1.5");
 		Assert.Equal(SceneManager.SceneType.EVENT_SELECT, Now);
+	}
+}
+
+/// <summary>Issue 9 offline: the server can't be reached.</summary>
+public class TournamentOfflineTests : GameTest
+{
+	public TournamentOfflineTests() : base(true) { }
+
+	[Fact]
+	public void WithoutTheServerTheTournamentOffersRetryOrTitle()
+	{
+		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
+		Player.Boot();
+		Run("seconds 5", "call Scene_Help.ClickCloseBtn", "call Scene_Title.ClickEventBtn", "seconds 1.5", "call Scene_EventSelect.ClickEventBtn 1", "seconds 3");
+		Assert.StartsWith("通信に失敗しました", GameObject.Find("DM/mDialogText").GetComponent<TextMesh>().text);
+		Run("call DMButton@DMButton_1.ClickButton", "seconds 1");                      // retry: fails again
+		Assert.Equal("タイトル", GameObject.Find("DM/DMButton_0/mText").GetComponent<TextMesh>().text);
+		Assert.False(GameSaveData.IsTournamentPt());
+		Run("call DMButton@DMButton_0.ClickButton", "seconds 2");
+		Assert.Equal(SceneManager.SceneType.TITLE, SceneManager.Instance.GetNowScene());
 	}
 }

@@ -1036,7 +1036,7 @@ public class BallManager : SingletonCustom<BallManager>
         {
             typeCorrection = _param * 0.1f + 1.3f - 0.5f;
         }
-        else if (_pitchType == GameDataParams.PitchType.STRAIGHT ||
+        else if (_pitchType == GameDataParams.PitchType.SLIDER ||
               _pitchType == GameDataParams.PitchType.SHOOT)
         {
             typeCorrection = _param * STRAIGHT_CORRECTION + 1.15f - 0.25f;
