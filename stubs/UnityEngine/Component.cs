@@ -54,7 +54,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         // lifecycle state kept by the engine
-        internal bool mAwoken, mStarted, mOnEnableCalled;
+        internal bool mFilled, mAwoken, mStarted, mOnEnableCalled;
         internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
         internal readonly List<Engine.InvokeEntry> mInvokes = new List<Engine.InvokeEntry>();
 

@@ -20,7 +20,6 @@ public class MatchTests : GameTest
 		Player.Boot();
 		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn",
 			"call Scene_Title.ClickSingleBtn", "seconds 1.2", "call GameSaveData.SetSelectInningIndex 0",
-			"call GameSaveData.SetFirstPlayerFirstAttack true",   // as a fresh program has it (only the online mode sets it)
 			"call SceneManager.NextScene MAIN_GAME", "seconds 3");
 		if (!closeHelp) return;
 		Assert.True(Scene_Help.Instance.IsOpen());

@@ -6,11 +6,19 @@ using Xunit;
 /// <summary>Issue 4: school select (Scene_SchoolEditSelect) and school edit (Scene_SchoolEdit), and SchoolData's rules.</summary>
 public class SchoolTests : GameTest
 {
-	/// <summary>From the start to the school select screen in a mode.</summary>
+	/// <summary>From the start through the title (login bonus and first help closed) to the school select screen in a mode.</summary>
 	string ToSchoolSelect(string mode = "SCHOOL_EDIT")
 	{
 		Player.Boot();
-		return Run("seconds 4", "call GameSaveData.SetSelectMainGameMode " + mode, "call SceneManager.NextScene SCHOOL_EDIT_SELECT", "seconds 2");
+		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn");
+		switch (mode)
+		{
+			// two players: the title's button, then the inning select (a blank screen, not written) would move on
+			case "MULTI": return Run("call Scene_Title.ClickMultiBtn", "seconds 2", "call SceneManager.NextScene SCHOOL_EDIT_SELECT", "seconds 2");
+			// national expedition: event select, then the online screen's school button
+			case "NETWORK": return Run("call Scene_Title.ClickEventBtn", "seconds 2", "call Scene_EventSelect.ClickEventBtn 0", "seconds 3", "call OnlineProfile.ClickSelectSchoolButton", "seconds 2");
+			default: return Run("call Scene_Title.ClickSchoolEditBtn", "seconds 2");
+		}
 	}
 
 	/// <summary>School select, then school <paramref name="no"/>'s edit screen (its first-time help closed).</summary>

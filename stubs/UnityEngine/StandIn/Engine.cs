@@ -70,6 +70,7 @@ namespace UnityEngine.StandIn
         public static void LoadRoots(params GameObject[] roots)
         {
             foreach (GameObject r in roots) { MarkInScene(r, null); if (r.transform.parent == null) AddRoot(r); }
+            FillAll(roots);
             Activate(roots.SelectMany(r => r.Descendants(false)).ToList());
         }
 
@@ -77,7 +78,15 @@ namespace UnityEngine.StandIn
         {
             MarkInScene(root, root);
             if (root.transform.parent == null) AddRoot(root);
+            FillAll(new[] { root });
             Activate(root.Descendants(false).ToList());
+        }
+
+        /// <summary>Every script that enters the scene, active or not, gets its serialized fields (as a scene holds them).</summary>
+        private static void FillAll(IEnumerable<GameObject> roots)
+        {
+            foreach (GameObject g in roots.SelectMany(r => r.Descendants(true)).ToList())
+                foreach (MonoBehaviour m in Scripts(g)) SceneData.Fill(m);
         }
 
         private static void MarkInScene(GameObject g, GameObject batchRoot)
@@ -91,8 +100,7 @@ namespace UnityEngine.StandIn
         private static void Activate(List<GameObject> objects)
         {
             foreach (GameObject g in objects)
-                foreach (MonoBehaviour m in Scripts(g))
-                    if (!m.mAwoken) SceneData.Fill(m);
+                foreach (MonoBehaviour m in Scripts(g)) SceneData.Fill(m);
             foreach (GameObject g in objects)
                 foreach (MonoBehaviour m in Scripts(g))
                 {
@@ -104,9 +112,9 @@ namespace UnityEngine.StandIn
 
         internal static void OnComponentAdded(Component c)
         {
+            if (c is MonoBehaviour f) SceneData.Fill(f);
             if (c is MonoBehaviour m && c.gameObject.activeInHierarchy)
             {
-                SceneData.Fill(m);
                 m.mAwoken = true;
                 Messages.Lifecycle(m, "Awake");
                 if (m.mEnabled && !m.mDestroyed && m.gameObject.activeInHierarchy) { m.mOnEnableCalled = true; Messages.Lifecycle(m, "OnEnable"); }
@@ -147,7 +155,7 @@ namespace UnityEngine.StandIn
             if (!(b is MonoBehaviour m) || !m.gameObject.activeInHierarchy) return;
             if (m.mEnabled)
             {
-                if (!m.mAwoken) { SceneData.Fill(m); m.mAwoken = true; Messages.Lifecycle(m, "Awake"); }
+                if (!m.mAwoken) { m.mAwoken = true; Messages.Lifecycle(m, "Awake"); }
                 if (!m.mOnEnableCalled) { m.mOnEnableCalled = true; Messages.Lifecycle(m, "OnEnable"); }
             }
             else if (m.mOnEnableCalled) { m.mOnEnableCalled = false; Messages.Lifecycle(m, "OnDisable"); }

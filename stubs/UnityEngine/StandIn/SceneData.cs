@@ -48,7 +48,8 @@ namespace UnityEngine.StandIn
         /// <summary>Fills the unset serialized fields of a script that enters the scene.</summary>
         internal static void Fill(MonoBehaviour m)
         {
-            if (!IsProjectType(m.GetType())) return;
+            if (m.mFilled || !IsProjectType(m.GetType())) return;
+            m.mFilled = true;
             FillObject(m, m.gameObject, 0);
         }
 
