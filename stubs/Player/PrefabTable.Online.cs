@@ -27,10 +27,13 @@ namespace StandInPlayer
             Set(scene, "onlineMain", main);
             Set(scene, "onlineProfile", profile);
             Set(scene, "onlineRanking", ranking);
+            OnlineSelect select = Child<OnlineSelect>(scene, "OnlineSelect");
+            Set(scene, "onlineSelect", select);
             // each screen's frame starts hidden: Show opens it
             OnlineProfileScreen(scene, profile);
             OnlineMainScreen(main);
             OnlineRankingScreen(ranking);
+            OnlineSelectScreen(select);
 
             // the dialogs start hidden; their panels are indexed by their own DIALOG_TYPE
             scene.accessFailedDialog = OnDialog<OnlineAccessFailedDialog>(scene, "OnlineAccessFailedDialog", 1);
@@ -86,9 +89,51 @@ namespace StandInPlayer
             OnlineProfileList list = ProfileListPrefab();
             list.onlineProfileUser = user;
             Set(user, "onlineProfileList", list);
-            OnlineAchieveList achieve = Root<OnlineAchieveList>("OnlineAchieveList");
+            OnlineAchieveList achieve = AchieveListPrefab();
             achieve.onlineProfileUser = user;
             Set(user, "onlineAchieveList", achieve);
+        }
+
+        /// <summary>The title picker: one tab per TAG_TYPE (a page holding its own InfiniteScroll of OnlineAchieveBase rows,
+        /// 95 high as OnlineAchieveList scrolls them, and a tab button with its "New" text), drawn like the profile picker.</summary>
+        private static OnlineAchieveList AchieveListPrefab()
+        {
+            OnlineAchieveList list = Root<OnlineAchieveList>("OnlineAchieveList");
+            list.ProfileColor = new[] { new Color(0.254f, 0.450f, 0.847f), Color.white };
+            Set(list, "Frame", OnHidden(list, "Frame"));
+            GameObject dialog = OnHidden(list, "dialog");
+            Set(list, "dialog", dialog);
+            int tabs = OnCount<OnlineAchieveList.TAG_TYPE>();
+            var pages = new GameObject[tabs];
+            var scrolls = new ScrollRect[tabs];
+            var rows = new OnlineSetAchieveList[tabs];
+            var buttons = new GameObject[tabs];
+            var news = new Text[tabs];
+            for (int i = 0; i < tabs; i++)
+            {
+                pages[i] = OnHidden(dialog.transform, "tagList" + i);
+                scrolls[i] = Child<ScrollRect>(pages[i].transform, "scrollRect");
+                rows[i] = OnScrollList<OnlineSetAchieveList>(scrolls[i], 95f, row => row.AddComponent<OnlineAchieveBase>());
+                Set(rows[i], "scrollRect", scrolls[i]);
+                buttons[i] = OnNode(dialog.transform, "tag" + i);
+                news[i] = Child<Text>(buttons[i].transform, "new");
+            }
+            Set(list, "tagList", pages);
+            Set(list, "scroll", scrolls);
+            Set(list, "achieveList", rows);
+            Set(list, "tagObject", buttons);
+            Set(list, "tagNewList", news);
+            return list;
+        }
+
+        /// <summary>The bat list viewer: twelve list buttons (ClickList0..11) and the five rarity stars (TextMesh).</summary>
+        private static void OnlineSelectScreen(OnlineSelect select)
+        {
+            Set(select, "Frame", OnHidden(select, "Frame"));
+            Set(select, "onlineSelectList", Enumerable.Range(0, 12)
+                .Select(i => Child<OnlineSelectList>(select, "list" + i)).ToArray());
+            Set(select, "rarity", Enumerable.Range(0, 5)
+                .Select(i => Child<TextMesh>(select, "rarity" + i).gameObject).ToArray());
         }
 
         /// <summary>The picker for prefecture / tactics / particle: an InfiniteScroll of OnlineProfileBase rows (80 high,
@@ -123,6 +168,10 @@ namespace StandInPlayer
             Set(main, "rivalUser", rival);
             Set(main, "japan", JapanMap(japanFrame));
             Set(main, "onlineRankingRewardManager", OnRewardDialog<OnlineRankingRewardManager>(main, "onlineRankingRewardManager"));
+            // the list of the wins' uniform rewards, one settled mark per reward
+            OnlineRewardListManager rewards = OnRewardDialog<OnlineRewardListManager>(main, "OnlineRewardListManager");
+            Set(rewards, "mSettledMark", Enumerable.Range(0, GameDataParams.UNIFORM_UNLOCK_NEED_NUM.Count)
+                .Select(i => OnHidden(rewards, "mSettledMark" + i)).ToArray());
         }
 
         /// <summary>The Japan map: one marker per prefecture of OnlineUserData.AddressList, the crosshair and its four lines.</summary>
@@ -152,7 +201,11 @@ namespace StandInPlayer
             Set(ranking, "buttonFrame", OnNode(frame, "buttonFrame"));
             Set(ranking, "dailyParent", OnNode(frame, "dailyParent"));
             Set(ranking, "weeklyRanking", DailyRankingPrefab());
-            Set(ranking, "onlineRankingRewardListManager", OnRewardDialog<OnlineRankingRewardListManager>(ranking, "onlineRankingRewardListManager"));
+            OnlineRankingRewardListManager rewards = OnRewardDialog<OnlineRankingRewardListManager>(ranking, "onlineRankingRewardListManager");
+            // one title per rank step of a ranking's page (AchiveTag4: kind * 3 + step)
+            Set(rewards, "achieveName", Enumerable.Range(0, GameDataParams.RANKING_REWARD_ACHIEVE_RANK.Count)
+                .Select(i => Child<TextMesh>(rewards, "achieveName" + i)).ToArray());
+            Set(ranking, "onlineRankingRewardListManager", rewards);
             Child<OnlineChart>(frame.transform, "OnlineChart");
         }
 
