@@ -114,6 +114,12 @@ public class TournamentTests : GameTest
 		Assert.Equal("関東大会", Text("headLineText"));
 		Assert.Equal("東京都代表", Text("schoolData" + GameSaveData.GetTournamentPtNo() + "/dataText"));
 		Assert.All(Enumerable.Range(0, 8), i => Assert.Contains(SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT), new[] { 7, 8, 9, 10, 11, 12, 13, 18 }));
+
+		// the regional opponent's CPU is as strong as its winning percentage (0 to 1)
+		Run("call Scene_Tournament.ClickStartBtn", "seconds 3");
+		float rate = SchoolData.GetWinningPercentage(0, SchoolData.DataType.BATTLE_OPPONENT);
+		Assert.Equal(rate >= 0.7f ? GameDataParams.AiStrength.STRONG : rate >= 0.3f ? GameDataParams.AiStrength.COMMON : GameDataParams.AiStrength.WEAK,
+			GameSaveData.GetCpuStrength());
 	}
 
 	[Fact]

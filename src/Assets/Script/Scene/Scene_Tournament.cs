@@ -1114,9 +1114,9 @@ public class Scene_Tournament : MonoBehaviour {
 						// ステージ
 						GameSaveData.SetSelectArea(0, true);
 
-						if (winningPercentage >= 70f) {
+						if (winningPercentage >= 0.7f) {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.STRONG);
-						} else if (winningPercentage >= 30f) {
+						} else if (winningPercentage >= 0.3f) {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.COMMON);
 						} else {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.WEAK);
@@ -1125,9 +1125,9 @@ public class Scene_Tournament : MonoBehaviour {
 					case GameSaveData.TournamentType.NATIONAL_COMPE:
 						GameSaveData.SetSelectArea(2, true);
 
-						if (winningPercentage >= 70f) {
+						if (winningPercentage >= 0.7f) {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.VERY_STRONG);
-						} else if (winningPercentage >= 30f) {
+						} else if (winningPercentage >= 0.3f) {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.STRONG);
 						} else {
 							GameSaveData.SetCpuStrength(GameDataParams.AiStrength.COMMON);
