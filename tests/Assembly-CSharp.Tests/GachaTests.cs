@@ -7,18 +7,18 @@ using Xunit;
 /// <summary>Gacha, event select and school series, reached from the title.</summary>
 public class GachaTests : GameTest
 {
-	/// <summary>Boots, gives the player that many points, and opens a screen from the title.</summary>
-	string FromTitle(string scene, int points = -1)
+	/// <summary>Boots, takes the login bonus, gives the player that many points, and presses a title button.</summary>
+	void FromTitle(string button, int points = -1)
 	{
 		Player.Boot();
-		Run("seconds 4");
+		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn");
 		if (points >= 0) GameSaveData.ReduceHavePoint(GameSaveData.GetHavePoint() - points);
-		return Run("call SceneManager.NextScene " + scene, "seconds 4");
+		Run("call Scene_Title." + button, "seconds 4");
 	}
 
 	Scene_Gacha ToGacha(int points)
 	{
-		FromTitle("GACHA", points);
+		FromTitle("ClickGachaBtn", points);
 		return Object.FindObjectOfType<Scene_Gacha>();
 	}
 
@@ -74,7 +74,7 @@ public class GachaTests : GameTest
 	[Fact]
 	public void TournamentNeedsTheOnlineProfile()
 	{
-		FromTitle("EVENT_SELECT");
+		FromTitle("ClickEventBtn");
 		Run("call Scene_EventSelect.ClickEventBtn 1", "frames 2");
 		Assert.StartsWith("全国遠征でプロフィールを", GameObject.Find("mDialogText").GetComponent<TextMesh>().text);
 		// the back key closes the dialog, then leaves for the title
@@ -84,7 +84,7 @@ public class GachaTests : GameTest
 		Assert.True(SceneManager.Instance.CheckNowScene(SceneManager.SceneType.TITLE));
 
 		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
-		Run("call SceneManager.NextScene EVENT_SELECT", "seconds 2", "call Scene_EventSelect.ClickEventBtn 1", "seconds 2");
+		Run("call Scene_Title.ClickEventBtn", "seconds 2", "call Scene_EventSelect.ClickEventBtn 1", "seconds 2");
 		Assert.True(SceneManager.Instance.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
 		Assert.True(GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.TOURNAMENT));
 	}
@@ -92,7 +92,7 @@ public class GachaTests : GameTest
 	[Fact]
 	public void SchoolSeriesOpensTheStoreLinkInTheDevicesLanguage()
 	{
-		FromTitle("SCHOOL_SERIES");
+		FromTitle("ClickSchoolSeriesBtn");
 		Run("call Scene_SchoolSeries.ClickRulerBattleBtn", "seconds 0.6");
 		Application.systemLanguage = SystemLanguage.English;
 		try { Run("call Scene_SchoolSeries.ClickGolfOnDeskBtn", "seconds 0.6"); }
