@@ -17,11 +17,8 @@ namespace UnityEngine
         public static float deltaTime { get { return sInFixed ? fixedDeltaTime : mDelta; } }
         private static float mDelta;
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get; set; } = Engine.STEP;
-        public static float fixedTime { get { return time; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get { return sTimeScale; } set { sTimeScale = Math.Max(0f, value); } }
 
@@ -45,7 +42,6 @@ namespace UnityEngine
         [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead")]
         public static ILogger logger { get { return sLogger; } }
         public static ILogger unityLogger { get { return sLogger; } }
-        public static bool isDebugBuild { get { return false; } }
 
         private static void Write(string kind, object message)
         {
@@ -53,12 +49,10 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write("Log", message); }
         public static void Log(object message, Object context) { Write("Log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning", message); }
         public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
         public static void LogError(object message, Object context) { Write("Error", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
         public static void LogException(Exception e) { Engine.ReportException(e); }
         public static void Break() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -75,14 +69,11 @@ namespace UnityEngine
     {
         /// <summary>The player's data folder (PlayerPrefs and the online store live there).</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-player");
-        public static string temporaryCachePath { get { return persistentDataPath; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "";
         /// <summary>Every URL the game asked to open, in order (nothing is opened).</summary>
@@ -132,7 +123,6 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { Data.Remove(key); }
-        public static void DeleteAll() { Data.Clear(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -163,8 +153,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 640;
         public static int height { get; set; } = 1136;
-        public static float dpi { get { return 326f; } }
-        public static int sleepTimeout { get; set; }
     }
 
     public static class QualitySettings

@@ -41,7 +41,6 @@ namespace UnityEngine
         [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public string tag { get { return mTag; } set { mTag = value; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool CompareTag(string t) { return mTag == t; }
 
         public void SetActive(bool value)
@@ -148,10 +147,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in Descendants(false).ToArray()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         // ---- find ----
         public static GameObject Find(string name)
@@ -174,7 +169,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.Roots().SelectMany(r => r.Descendants(false)).Where(g => g.tag == tag).ToArray();

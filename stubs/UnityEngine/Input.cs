@@ -27,16 +27,8 @@ namespace UnityEngine
         internal static readonly List<Touch> sTouches = new List<Touch>();
 
         public static bool GetKeyDown(KeyCode key) { return sKeysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return sKeysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static int touchCount { get { return sTouches.Count; } }
         public static Touch[] touches { get { return sTouches.ToArray(); } }
-        public static Touch GetTouch(int index) { return sTouches[index]; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 mousePosition { get { return sTouches.Count > 0 ? (Vector3)sTouches[0].position : Vector3.zero; } }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && sTouches.Any(t => t.phase == TouchPhase.Began); }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && sTouches.Any(t => t.phase == TouchPhase.Ended); }
-        public static bool GetMouseButton(int button) { return button == 0 && sTouches.Count > 0; }
 
         internal static void EndFrame() { sKeysDown.Clear(); }
         internal static void Reset() { sKeysDown.Clear(); sTouches.Clear(); StandIn.PlayerInput.Reset(); }

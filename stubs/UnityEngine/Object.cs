@@ -18,7 +18,6 @@ namespace UnityEngine
             get { return this is Component c && c.mGameObject != null ? c.mGameObject.name : mName; }
             set { if (this is Component c && c.mGameObject != null) c.mGameObject.name = value; else mName = value ?? ""; }
         }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return mInstanceId; }
         internal Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.mInstanceId = sNextId++; return o; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -54,7 +53,6 @@ namespace UnityEngine
         // ---- Destroy ----
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (IsAlive(obj)) Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (IsAlive(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -67,7 +65,4 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T), false).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false).ToArray(); }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 }
