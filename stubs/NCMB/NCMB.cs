@@ -16,7 +16,6 @@ namespace NCMB
 
         /// <summary>The service's error code (e.g. "E404001"); empty when the request never reached it.</summary>
         public string ErrorCode { get; set; } = "";
-        public string ErrorMessage { get { return Message; } }
     }
 
     public struct NCMBGeoPoint

@@ -41,7 +41,6 @@ namespace UnityEngine
         private static readonly Logger sLogger = new Logger();
         [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead")]
         public static ILogger logger { get { return sLogger; } }
-        public static ILogger unityLogger { get { return sLogger; } }
 
         private static void Write(string kind, object message)
         {
@@ -49,16 +48,12 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write("Log", message); }
         public static void Log(object message, Object context) { Write("Log", message); }
-        public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
         public static void LogError(object message, Object context) { Write("Error", message); }
         public static void LogException(Exception e) { Engine.ReportException(e); }
         public static void Break() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -145,7 +140,6 @@ namespace UnityEngine
             return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { mAsset = Load<T>(path) }; }
-        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { mAsset = Load(path) }; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 

@@ -19,7 +19,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { mColors = new Dictionary<string, Color>(mColors) { [name] = value }; }
         public Color GetColor(string name) { return mColors.TryGetValue(name, out Color c) ? c : Color.white; }
         public void SetFloat(string name, float value) { mFloats = new Dictionary<string, float>(mFloats) { [name] = value }; }
-        public float GetFloat(string name) { return mFloats.TryGetValue(name, out float f) ? f : 0f; }
     }
 
     public class Mesh : Object

@@ -5,7 +5,6 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class tk2dCamera : MonoBehaviour
 {
-    public int nativeResolutionWidth = Screen.width;
     public int nativeResolutionHeight = Screen.height;
 
     /// <summary>The camera on this object: orthographic, half the native height tall.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine.StandIn
 {
     internal static class Coroutines
     {
-        internal enum Phase { Update, Fixed, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
         private static readonly List<Coroutine> sAll = new List<Coroutine>();
 
         internal static void Clear() { sAll.Clear(); }
@@ -64,7 +64,6 @@ namespace UnityEngine.StandIn
         {
             object w = c.mWait;
             if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame && !(c.mWaitFrame == Time.frameCount && c.mWaitedAtEnd);
-            if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
             if (phase != Phase.Update) return false;
             if (w is WaitForSeconds) return Time.time + 1e-5f >= c.mWaitUntil;
             if (w is Coroutine other) return other.mDone;

@@ -9,7 +9,7 @@ namespace UnityEngine.StandIn
 {
     public static class Engine
     {
-        internal sealed class InvokeEntry { public string method; public float due; public float repeat; }
+        internal sealed class InvokeEntry { public string method; public float due; }
 
         private static readonly List<GameObject> sRoots = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> sDestroyQueue = new List<KeyValuePair<Object, float>>();
@@ -196,9 +196,9 @@ namespace UnityEngine.StandIn
         }
 
         // ---------------- Invoke ----------------
-        internal static void AddInvoke(MonoBehaviour m, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour m, string method, float time)
         {
-            m.mInvokes.Add(new InvokeEntry { method = method, due = Time.time + time, repeat = repeat });
+            m.mInvokes.Add(new InvokeEntry { method = method, due = Time.time + time });
         }
 
         private static void RunInvokes(List<MonoBehaviour> scripts)
@@ -208,7 +208,7 @@ namespace UnityEngine.StandIn
                 foreach (InvokeEntry e in m.mInvokes.ToArray())
                 {
                     if (m.mDestroyed || e.due > Time.time + 1e-5f || !m.mInvokes.Contains(e)) continue;
-                    if (e.repeat > 0f) e.due += e.repeat; else m.mInvokes.Remove(e);
+                    m.mInvokes.Remove(e);
                     Messages.Call(m, e.method, null, false);
                 }
             }
@@ -268,7 +268,6 @@ namespace UnityEngine.StandIn
                 foreach (MonoBehaviour m in LiveScripts()) if (m.mStarted && m.isActiveAndEnabled && !m.mDestroyed) Messages.Lifecycle(m, "FixedUpdate");
                 PhysicsStep?.Invoke();
                 Time.sInFixed = false;
-                Coroutines.Resume(Coroutines.Phase.Fixed);
             }
 
             RunStarts();
