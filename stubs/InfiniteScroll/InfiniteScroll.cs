@@ -15,8 +15,6 @@ public interface IInfiniteScrollSetup
 
 public class InfiniteScroll : UIBehaviour
 {
-    public enum Direction { Vertical, Horizontal }
-
     [Serializable]
     public class OnItemPositionChange
     {
@@ -30,27 +28,26 @@ public class InfiniteScroll : UIBehaviour
     public RectTransform itemBase;
     /// <summary>How many rows are kept alive and recycled.</summary>
     public int instantiateItemCount = 9;
-    public Direction direction = Direction.Vertical;
     public OnItemPositionChange onUpdateItem = new OnItemPositionChange();
 
     private readonly LinkedList<RectTransform> mItemList = new LinkedList<RectTransform>();
     private float mDiffPreFramePosition;
     private int mCurrentItemNo;
 
-    /// <summary>The length of one row along the scroll direction.</summary>
+    /// <summary>The height of one row (the list scrolls vertically).</summary>
     public float ItemScale
     {
         get
         {
             if (itemBase == null) return 0f;
-            return direction == Direction.Vertical ? itemBase.sizeDelta.y : itemBase.sizeDelta.x;
+            return itemBase.sizeDelta.y;
         }
     }
 
-    /// <summary>How far the content has scrolled (its anchored position, here its local position: 0 at the top / left).</summary>
+    /// <summary>How far the content has scrolled (its anchored position, here its local position: 0 at the top).</summary>
     private float AnchoredPosition
     {
-        get { return direction == Direction.Vertical ? -transform.localPosition.y : transform.localPosition.x; }
+        get { return -transform.localPosition.y; }
     }
 
     private void Start()
@@ -96,6 +93,6 @@ public class InfiniteScroll : UIBehaviour
 
     private void Place(RectTransform row, float pos)
     {
-        row.localPosition = direction == Direction.Vertical ? new Vector3(0f, -pos, 0f) : new Vector3(pos, 0f, 0f);
+        row.localPosition = new Vector3(0f, -pos, 0f);
     }
 }

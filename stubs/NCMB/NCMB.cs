@@ -13,9 +13,6 @@ namespace NCMB
     {
         public NCMBException(string message) : base(message) { }
         public NCMBException(Exception error) : base(error.Message, error) { }
-
-        /// <summary>The service's error code (e.g. "E404001"); empty when the request never reached it.</summary>
-        public string ErrorCode { get; set; } = "";
     }
 
     public struct NCMBGeoPoint

@@ -130,14 +130,15 @@ namespace StandInPlayer
             return words;
         }
 
-        /// <summary>Finds an object by name (or path a/b): the active ones first, then the inactive.</summary>
+        /// <summary>Finds an object by name, or by path a/b from a root (none there: null): the active ones first, then the inactive.</summary>
         public static GameObject FindObject(string name)
         {
             GameObject g = GameObject.Find(name);
             if (g != null) return g;
-            string leaf = name.Substring(name.LastIndexOf('/') + 1);
+            int slash = name.IndexOf('/');
+            if (slash >= 0) return Engine.RootObjects.FirstOrDefault(r => r.name == name.Remove(slash))?.transform.Find(name.Substring(slash + 1))?.gameObject;
             return Engine.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>(true))
-                .Select(t => t.gameObject).FirstOrDefault(o => o.name == leaf);
+                .Select(t => t.gameObject).FirstOrDefault(o => o.name == name);
         }
 
         /// <summary>tap / drag: the finger goes down on the object this frame, moves (drag), and goes up the next frame.</summary>
@@ -146,15 +147,15 @@ namespace StandInPlayer
             GameObject target = FindObject(name);
             if (target == null) { mOutput("[Player] no object named " + name); return; }
             Vector2 pos = ScreenPointOf(target);
-            PlayerInput.SetTouch(target, pos, Vector2.zero, TouchPhase.Began);
+            PlayerInput.SetTouch(target, pos, TouchPhase.Began);
             Frames(1);
             if (delta != Vector2.zero)
             {
                 pos += delta;
-                PlayerInput.SetTouch(target, pos, delta, TouchPhase.Moved);
+                PlayerInput.SetTouch(target, pos, TouchPhase.Moved);
                 Frames(1);
             }
-            PlayerInput.SetTouch(target, pos, Vector2.zero, TouchPhase.Ended);
+            PlayerInput.SetTouch(target, pos, TouchPhase.Ended);
             Frames(1);
             PlayerInput.ClearTouch();
         }

@@ -25,9 +25,6 @@ namespace StandInPlayer
                 string name = StageName(i);
                 sPrefabs["Stage/" + name] = () => StagePrefab(name);
             }
-            // left over from the studio's other games, loaded by nothing: each on the component its Start reads
-            sPrefabs["RacketEffect"] = () => Prefab("RacketEffect", typeof(ParticleSystem), typeof(RacketEffect));
-            sPrefabs["BoundPoint"] = () => Prefab("BoundPoint", typeof(MeshRenderer), typeof(BoundPoint));
             foreach (var kv in REPORT_FRAMES)
             {
                 int innings = kv.Key, frames = kv.Value;

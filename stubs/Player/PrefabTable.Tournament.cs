@@ -32,7 +32,9 @@ namespace StandInPlayer
             Set(reward, "dialogList", Enumerable.Range(0, 4).Select(i => Child<Transform>(reward, "dialog" + i).gameObject).ToArray());
             Set(reward, "pointText", new[] { Child<TMPro.TextMeshPro>(reward, "pointText") });
             Set(scene, "tournamentRewardDialog", reward);
-            Set(scene, "schoolDetailsDialog", TnSchoolDetailsDialog(scene));
+            SchoolDetailsDialog details = Child<SchoolDetailsDialog>(scene, "schoolDetailsDialog");
+            SchoolDetailsDialogParts(details);
+            Set(scene, "schoolDetailsDialog", details);
             Set(scene, "helpDialog", Child<SimpleDialogBase>(scene, "helpDialog"));
 
             OpenProduction open = Child<OpenProduction>(scene, "openProduction");
@@ -100,24 +102,6 @@ namespace StandInPlayer
             Set(line, "animationLine", Enumerable.Range(0, 3).Select(i => Child<tk2dSlicedController>(line, "animationLine" + i)).ToArray());
             Set(line, "pointText", new[] { Child<TMPro.TextMeshPro>(line, "pointText0"), Child<TMPro.TextMeshPro>(line, "pointText1") });
             return line;
-        }
-
-        /// <summary>The school details dialog: nine player plates and one gauge of five cells per pitch type.</summary>
-        private static SchoolDetailsDialog TnSchoolDetailsDialog(Component parent)
-        {
-            SchoolDetailsDialog dialog = Child<SchoolDetailsDialog>(parent, "schoolDetailsDialog");
-            var plates = Enumerable.Range(0, 9).Select(i => Child<CharacterDataPlate>(dialog, "characterDataPlate" + i)).ToArray();
-            foreach (CharacterDataPlate p in plates) Set(p, "characterName", Child<InputFieldCustom>(p, "characterName"));
-            Set(dialog, "characterDataPlate", plates);
-            var gauges = new SchoolDetailsDialog.PitchTypeParam[(int)GameDataParams.PitchType.MAX];
-            for (int i = 0; i < gauges.Length; i++)
-            {
-                Transform g = Child<Transform>(dialog, "pitchType" + i);
-                gauges[i].param = Enumerable.Range(0, 5).Select(j => Child<tk2dSprite>(g, "param" + j)).ToArray();
-                gauges[i].none = Child<Transform>(g, "none").gameObject;
-            }
-            Set(dialog, "pitchTypeParamList", gauges);
-            return dialog;
         }
 
         /// <summary>The fireworks: a manager with its launch area, its list of three kinds (the prefectural stage uses kind 0,

@@ -13,11 +13,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,11 +43,11 @@ namespace UnityEngine.StandIn
         public static void PressKey(KeyCode key) { Input.sKeysDown.Add(key); }
 
         /// <summary>Sets this frame's touch (one finger), or none.</summary>
-        public static void SetTouch(GameObject target, Vector2 position, Vector2 delta, TouchPhase phase)
+        public static void SetTouch(GameObject target, Vector2 position, TouchPhase phase)
         {
             TouchedObject = target;
             Input.sTouches.Clear();
-            Input.sTouches.Add(new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime });
+            Input.sTouches.Add(new Touch { position = position, phase = phase, deltaTime = Time.unscaledDeltaTime });
         }
         public static void ClearTouch() { Input.sTouches.Clear(); TouchedObject = null; }
         internal static void Reset() { TouchedObject = null; }

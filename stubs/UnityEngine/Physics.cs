@@ -24,15 +24,10 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         /// <summary>Radians per second about the world axes.</summary>
         public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 centerOfMass { get; set; }
-        /// <summary>Inertia about the world axes (there is no collider geometry to compute it from: one on each axis).</summary>
-        public Vector3 inertiaTensor { get; set; } = Vector3.one;
         public float maxAngularVelocity { get; set; } = 7f;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
@@ -40,26 +35,20 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) mPushVelocity += VelocityChange(force, new Vector3(mass, mass, mass), mode);
+            if (!isKinematic) mPushVelocity += VelocityChange(force, mode);
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) mPushAngular += VelocityChange(torque, inertiaTensor, mode);
+            if (!isKinematic) mPushAngular += VelocityChange(torque, mode);
         }
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
 
-        /// <summary>The change a push makes by the next step: Force and Acceleration act over one step; Force and Impulse divide by mass (inertia).</summary>
-        private static Vector3 VelocityChange(Vector3 f, Vector3 m, ForceMode mode)
+        /// <summary>The change a push makes by the next step: Force and Acceleration act over one step (the mass and the
+        /// inertia are one: nothing sets them, and there is no collider geometry to compute the inertia from).</summary>
+        private static Vector3 VelocityChange(Vector3 f, ForceMode mode)
         {
-            Vector3 perMass = new Vector3(f.x / m.x, f.y / m.y, f.z / m.z);
-            switch (mode)
-            {
-                case ForceMode.Force: return perMass * Time.fixedDeltaTime;
-                case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return perMass;
-                default: return f;
-            }
+            return mode == ForceMode.Force || mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime : f;
         }
 
         /// <summary>One fixed step: pushes and gravity, drag, the constraints, then the move.</summary>
@@ -72,9 +61,9 @@ namespace UnityEngine
             if (isKinematic) return;
             float dt = Time.fixedDeltaTime;
 
-            if (useGravity) v += Physics.gravity * dt;
+            v += Physics.gravity * dt;
             v *= Mathf.Max(0f, 1f - drag * dt);
-            w *= Mathf.Max(0f, 1f - angularDrag * dt);
+            w *= Mathf.Max(0f, 1f - 0.05f * dt);     // Unity's default angular drag
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
 
             RigidbodyConstraints c = constraints;

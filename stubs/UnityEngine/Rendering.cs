@@ -40,9 +40,8 @@ namespace UnityEngine
         internal Texture2D() { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width; this.height = height; format = textureFormat;
+            this.width = width; this.height = height;
         }
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
     }
 
     public class Sprite : Object

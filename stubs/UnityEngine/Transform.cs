@@ -115,12 +115,6 @@ namespace UnityEngine
         }
         [Obsolete("FindChild has been deprecated. Use Find instead")]
         public Transform FindChild(string n) { return Find(n); }
-        public void SetSiblingIndex(int i)
-        {
-            if (mParent == null) return;
-            mParent.mChildren.Remove(this);
-            mParent.mChildren.Insert(Math.Max(0, Math.Min(i, mParent.mChildren.Count)), this);
-        }
         public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
     }
 

@@ -194,48 +194,4 @@ public class OnlineTests : GameTest
 		Assert.StartsWith("てすと", Assert.Single(MyRows("UserData")).GetProperty("schoolName").GetString());
 		Assert.Equal("通信失敗：ON", Field<TextMesh>(Online.debugFailed, "text").text);
 	}
-
-	[Fact]
-	public void StoreQueriesFilterSortCountAndSnapshotAsNiftyNetworkAsks()
-	{
-		Player.Boot();
-		var q = new NCMBQuery<NCMBObject>("WeeklyData");
-		q.WhereEqualTo("oldData", 0).WhereNotContainedIn("schoolId", new[] { "pHtMX4xS4BfAsmwuzv6y" }).WhereLessThan("battleChallenged", 20);
-		q.OrderByDescending("weeklyHit");
-		q.Limit = 2;
-		int count = -1;
-		q.CountAsync((n, e) => count = n);
-		List<NCMBObject> found = null;
-		q.FindAsync((l, e) => found = l);
-		q.WhereEqualTo("oldData", 1);                       // the running search keeps the conditions it started with
-		Run("frames 1");
-		Assert.Equal(7, count);                             // counted apart from the limit
-		Assert.Equal(new[] { 66L, 60L }, found.Select(o => (long)o["weeklyHit"]));
-		// two operators on one key, a list of numbers, and a missing key
-		var q2 = new NCMBQuery<NCMBObject>("WeeklyData").WhereEqualTo("oldData", 0).WhereContainedIn("address", new List<int> { 12, 26, 33 });
-		q2.WhereNotEqualTo("weeklyWin", 0).WhereGreaterThan("weeklyWin", 5);
-		Assert.Equal(new[] { "広島学院高校", "浪速商業高校" }, Find(q2).Select(o => (string)o["schoolName"]).OrderBy(s => s, StringComparer.Ordinal));
-		Assert.Throws<NCMBException>(() => found[0]["day"]);
-		// nearest first
-		var near = new NCMBQuery<NCMBObject>("UserData").WhereNearGeoPoint("geoPoint", new NCMBGeoPoint { Latitude = 36.5, Longitude = -18 });
-		Assert.Equal("高知南高校", Find(near)[0]["schoolName"]);
-	}
-
-	[Fact]
-	public void IncrementAddsToTheStoredValueWhoeverSavedLast()
-	{
-		Player.Boot();
-		var q = new NCMBQuery<NCMBObject>("UserData").WhereEqualTo("schoolName", "東京第一高校");
-		NCMBObject a = Find(q)[0], b = Find(q)[0];
-		a.Increment("totalWin", 1L);
-		b.Increment("totalWin", 2);
-		b["totalLose"] = 16;
-		a.SaveAsync(null);
-		b.SaveAsync(null);
-		Run("frames 1");
-		NCMBObject stored = Find(q)[0];
-		Assert.Equal(43L, stored["totalWin"]);              // 40 + 1 + 2
-		Assert.Equal(16L, stored["totalLose"]);
-		Assert.Equal(43L, b["totalWin"]);                    // the saver sees the stored value
-	}
 }

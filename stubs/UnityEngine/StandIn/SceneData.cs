@@ -1,6 +1,8 @@
-// Stand-in for what a Unity scene or prefab would have held in a script's serialized fields (see DESIGN.md, "Scene data"):
-// unset arrays and lists become empty, strings "", [Serializable] classes new objects; an unset reference to a scene
-// script links to the one already in the loaded scene, any other unset Unity object gets a blank placeholder.
+// Stand-in for what a Unity scene or prefab would have held in a script's serialized fields: as Unity does, unset arrays
+// and lists become empty, strings "", [Serializable] classes new objects; an unset reference to a scene script links to
+// the one already in the loaded scene, any other unset Unity object gets a blank placeholder named after the field (a
+// child object holding a component of the field's type, or a blank asset). Values a job needs that only the scene held
+// (array lengths the code indexes, which singletons a prefab holds) are set by the player's prefab table, no more.
 using System;
 using System.Collections;
 using System.Collections.Generic;
