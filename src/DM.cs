@@ -203,16 +203,12 @@ public class DM : SingletonCustom<DM>
 		}
 	}
 
-	// バックキー ボタンが1つならそのボタン、複数なら何もせず閉じる
+	// バックキー ボタンが1つならそのボタン、複数ならどれかが押されるまで開いたまま
 	void LayerEnd( SceneManager.LayerCloseType _closeType )
 	{
 		if( mButtonNum == 1 )
 		{
 			PushButton( 0, _closeType );
-		}
-		else
-		{
-			DialogClose( _closeType );
 		}
 	}
 

@@ -149,10 +149,10 @@ public class EquipmentTests : GameTest
 
 		Run(Tap(27), Tap(27));
 		Assert.Equal(GameDataParams.BAT_UNLOCK_DESC[27], Dialog());
-		Run("key Escape", Tap(29), Tap(29));
+		Run("call DMButton@DMButton_0.ClickButton", Tap(29), Tap(29));
 		Assert.Equal(GameDataParams.BAT_REWORD_UNLOCK_DESC[29], Dialog());
 		Assert.Equal("大会へ", GameObject.Find("DMButton_1").GetComponent<DMButton>().mText.text);
-		Run("key Escape", "call Scene_BatSelect.ClickAllBatUnlock", "seconds 1.2");
+		Run("call DMButton@DMButton_0.ClickButton", "call Scene_BatSelect.ClickAllBatUnlock", "seconds 1.2");
 		Assert.All(buttons, b => Assert.True(b.IsUnlock()));
 		Assert.False(buttons[20].IsUnlockOtherColor());   // bats 20..26 have one colour
 
@@ -166,7 +166,7 @@ public class EquipmentTests : GameTest
 		ToSchoolEdit();
 		Run("call Scene_SchoolEdit.ClickUniformBtn", "seconds 1.2", Tap(20), Tap(20));
 		Assert.Equal(GameDataParams.UNIFORM_UNLOCK_DESC[20], Dialog());
-		Run("key Escape", Tap(10), Tap(10));
+		Run("call DMButton@DMButton_0.ClickButton", Tap(10), Tap(10));
 		Assert.Equal("ガチャで獲得することで\n解放されます", Dialog());
 		Run("call DMButton@DMButton_1.ClickButton");
 		Assert.Equal("編集した内容が\n反映されませんが\nよろしいですか？", Dialog());

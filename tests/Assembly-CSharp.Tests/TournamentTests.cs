@@ -55,6 +55,29 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
+	public void TheDrawHoldsEightNamesOnASeedThatRepeatedOne()
+	{
+		UnityEngine.Random.InitState(8);                                                                // drew 豊山高校 twice
+		ToTournament();
+		Assert.Equal(8, Enumerable.Range(0, 8).Select(School).Distinct().Count());
+		Assert.DoesNotContain("Exception", Log.ToString());
+	}
+
+	[Fact]
+	public void TheBackKeyLeavesTheReviewPromptOpenAndItsLaterButtonLetsTheVictoryGoOn()
+	{
+		ToTournament();
+		PlayerPrefs.SetInt("SAVE_REVIEW_COUNT0", 2);                                                   // the third count asks for a review
+		Run("call Scene_Tournament.ClickDebugVictoryBtn", "seconds 6", "tap navigatorBack", "seconds 12", "tap " + SCENE + "victoryProduction/fireWorksManagerFade",
+			"seconds 2", "call TournamentRewardDialog.ClickCloseBtn", "seconds 3", "key Escape", "seconds 1");
+		Assert.True(ReviewDialog.IsOpen());
+		Assert.Equal("あとで", GameObject.Find("DM/DMButton_1/mText").GetComponent<TextMesh>().text);
+		Run("call DMButton@DMButton_1.ClickButton", "seconds 0.5", "tap " + SCENE + "victoryProduction/fireWorksManagerFade", "seconds 1");
+		Assert.StartsWith("関東大会は\n明日開催されます", Dialog());
+		Assert.DoesNotContain("Exception", Log.ToString());
+	}
+
+	[Fact]
 	public void AWonMatchAdvancesTheTeamAndTheCpuMatchesAreSimulated()
 	{
 		ToTournament();

@@ -3346,7 +3346,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
             }
             if (sameFlg == false)
             {
-                teamData = DummySchoolData(_address);
                 break;
             }
         }
