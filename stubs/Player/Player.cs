@@ -91,6 +91,10 @@ namespace StandInPlayer
                     PlayerInput.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]));
                     Frames(1);
                     break;
+                case "type":
+                    if (!PlayerKeyboard.Type(args[0], args.Count < 2)) mOutput("[Player] no open keyboard");
+                    Frames(1);
+                    break;
                 case "trigger":
                 case "collide":
                     Physics(cmd == "trigger", args);

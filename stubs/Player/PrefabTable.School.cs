@@ -85,7 +85,7 @@ namespace StandInPlayer
         /// <summary>A player plate: its own name field, batting order and position labels, bat button, lock fade.</summary>
         private static CharacterDataPlate SchoolDataPlate(CharacterDataPlate plate)
         {
-            InputFieldCustom name = Child<InputFieldCustom>(plate, "characterName");
+            InputFieldCustom name = TextField(plate, "characterName");
             Set(name, "mText", Child<TMPro.TextMeshPro>(name, "text"));
             Set(plate, "characterName", name);
             Set(plate, "battingOrder", Child<TMPro.TextMeshPro>(plate, "battingOrder"));
@@ -101,7 +101,7 @@ namespace StandInPlayer
             ScrollManager scroll = Child<ScrollManager>(scene, "scrollManager");
             scroll.mScrollObj = Child<Transform>(scroll, "scrollObj").gameObject;
             Set(scene, "scrollManager", scroll);
-            Set(scene, "schoolName", Child<InputFieldCustom>(scene, "schoolName"));
+            Set(scene, "schoolName", TextField(scene, "schoolName"));
             // the plate prefab the scene instantiates nine times under the scroll object
             Set(scene, "characterDataPlatePref", SchoolDataPlate(Root<CharacterDataPlate>("CharacterDataPlate")));
             tk2dSprite desc = Child<tk2dSprite>(scene, "touchChangeDesc");
@@ -121,6 +121,16 @@ namespace StandInPlayer
             }).ToArray());
             Set(scene, "pitchTypeParamsSetting", pitch);
             return scene.gameObject;
+        }
+
+        /// <summary>A text field: a tap on it (its tk2dButton) opens the keyboard.</summary>
+        private static InputFieldCustom TextField(Component parent, string name)
+        {
+            InputFieldCustom field = Child<InputFieldCustom>(parent, name);
+            tk2dButton button = field.gameObject.AddComponent<tk2dButton>();
+            button.targetObject = field.gameObject;
+            button.messageName = "ClickInputField";
+            return field;
         }
 
         /// <summary>A tk2d button on a sprite (the controller adds its tk2dButton).</summary>

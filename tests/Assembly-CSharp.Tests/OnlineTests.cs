@@ -158,6 +158,19 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void BatListShowsTheBatsOwnRarity()
+	{
+		ToTitle();
+		GameSaveData.AddBatHaveNum(12, 1, true);   // a rare bat, as the gacha gives one
+		ToOnline(false);
+		Run("call OnlineHelpDialog.ClickHide", "seconds 0.5", "call OnlineProfile.ClickSelect", "seconds 1", "call OnlineSelect.ClickList1", "seconds 1");
+		Assert.Equal("バット13", GameObject.Find("racketNameText").GetComponent<TextMesh>().text);
+		// two stars of five lit
+		Assert.Equal(new[] { 1f, 1f, 0f }, Enumerable.Range(0, 3).Select(i => GameObject.Find("rarity" + i).GetComponent<TextMesh>().color.a));
+		Assert.DoesNotContain("Exception", Log.ToString());
+	}
+
+	[Fact]
 	public void OfflineTheServerCheckFailsAndTheDialogLeadsBackToTheTitle()
 	{
 		Player = new Player(Data, 1, true, s => Log.AppendLine(s));

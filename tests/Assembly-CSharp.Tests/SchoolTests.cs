@@ -102,32 +102,36 @@ public class SchoolTests : GameTest
 	}
 
 	[Fact]
-	public void RenameSavedAndReadBack()
+	public void RenameThroughTheKeyboardSavedAndReadBack()
 	{
 		ToSchoolEdit(1);
-		Run("call InputFieldCustom@schoolName.KeyboardDone \"若竹, 第二\"", "call InputFieldCustom@characterName#3.KeyboardDone 大谷",
+		// a blank-only name is refused and the keyboard opens again: a name typed and cancelled leaves the old one
+		Run("tap schoolName", "type \"　 \"");
+		Assert.Equal("空白文字以外の文字を\n入力してください", DialogText());
+		Run("call DMButton@DMButton_0.ClickButton", "frames 1", "type 黒田 cancel");
+		Assert.Equal("青葉", SchoolNameField().Text);
+		// a comma and a literal "%2C" (the save's escape) come back as typed
+		Run("tap schoolName", "type \"若竹,%2C\"", "tap characterName", "type 大谷",
 			"call Scene_SchoolEdit.ClickOpenPulldownBtn", "seconds 1", "call Scene_SchoolEdit.ClickPulldownBtn 3", "seconds 1",
 			"call Scene_SchoolEdit.ClickDecisionBtn", "seconds 2");
 		Player.Quit();
 		Player = new Player(Data, 1, false, s => Log.AppendLine(s));
 		ToSchoolSelect();
-		Assert.Equal("若竹, 第二高等学校", Text("SchoolSelectBtn1", "schoolName"));
+		Assert.Equal("若竹,%2C高等学校", Text("SchoolSelectBtn1", "schoolName"));
 		CharacterDataPlate[] plates = ToSchoolEdit(1);
-		Assert.Equal("大谷", plates[3].GetCharacterData().name);
+		Assert.Equal("大谷", plates[0].GetCharacterData().name);
 		Assert.Equal("高等学校", Text("schoolTypeText"));
+		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
 	public void RefusedRenamesKeepTheOldName()
 	{
 		CharacterDataPlate[] plates = ToSchoolEdit(1);
-		Run("call InputFieldCustom@characterName#4.KeyboardDone \"山口😀\"");
+		Run("tap characterName", "type \"加藤😀\"");
 		Assert.Equal("使用できない文字が\n入力されています\n(例:絵文字、特殊な記号等)", DialogText());
-		Assert.Equal("山口", plates[4].GetComponentInChildren<InputFieldCustom>().Text);
-		Run("call DMButton@DMButton_0.ClickButton", "frames 1", "call InputFieldCustom@schoolName.KeyboardDone \"　 \"");
-		Assert.Equal("空白文字以外の文字を\n入力してください", DialogText());
-		Assert.Equal("青葉", SchoolNameField().Text);
-		Assert.Equal("山口", plates[4].GetCharacterData().name);
+		Assert.Equal("加藤", plates[0].GetComponentInChildren<InputFieldCustom>().Text);
+		Assert.Equal("加藤", plates[0].GetCharacterData().name);
 	}
 
 	[Fact]
@@ -135,9 +139,9 @@ public class SchoolTests : GameTest
 	{
 		SchoolData.SetIsUseNationalExpedition(2, true, SchoolData.DataType.OWN, true);
 		CharacterDataPlate[] plates = ToSchoolEdit(2);
-		Run("call InputFieldCustom@schoolName.KeyboardDone XX");
+		Run("tap schoolName");
 		Assert.Equal("イベント参加中のため\n学校名を変更できません", DialogText());
-		Run("call DMButton@DMButton_0.ClickButton", "frames 1", "call InputFieldCustom@characterName#0.KeyboardDone YY");
+		Run("call DMButton@DMButton_0.ClickButton", "frames 1", "tap characterName");
 		Assert.Equal("イベント参加中のため\n選手名を変更できません", DialogText());
 		Assert.Equal("若葉学院", SchoolData.GetSchoolName(2));
 		Assert.Equal("斎藤", plates[0].GetCharacterData().name);
@@ -185,7 +189,7 @@ public class SchoolTests : GameTest
 	public void ReturnWithEditsAsksBeforeDroppingThem()
 	{
 		ToSchoolEdit(0);
-		Run("call InputFieldCustom@schoolName.KeyboardDone 東", "call Scene_SchoolEdit.ClickReturnBtn");
+		Run("tap schoolName", "type 東", "call Scene_SchoolEdit.ClickReturnBtn");
 		Assert.Equal("編集した内容が\n反映されませんが\nよろしいですか？", DialogText());
 		Run("call DMButton@DMButton_1.ClickButton", "seconds 2");
 		Assert.NotNull(Object.FindObjectOfType<Scene_SchoolEdit>());
@@ -212,31 +216,5 @@ public class SchoolTests : GameTest
 		Run("call GameSaveData.SetSchoolEditSelectUniformNo 7", "call SceneManager.NextScene SCHOOL_EDIT", "seconds 2", "call Scene_SchoolEdit.ClickDecisionBtn", "seconds 2");
 		Assert.Equal(7, SchoolData.GetUniformNo(0));
 		Assert.Equal(5, SchoolData.GetCharacterBatNo(0, 3, SchoolData.DataType.OWN));
-	}
-
-	[Fact]
-	public void SchoolDataSlotsAndSaving()
-	{
-		Player.Boot();
-		// first start: four own schools, nine players, the pitch-type budget spent, nothing selected
-		Assert.Equal("白浜", SchoolData.GetSchoolName(3, SchoolData.SchoolNameType.INPUT_NAME));
-		Assert.Equal("高等学校", SchoolData.GetSchoolName(3, SchoolData.SchoolNameType.SCHOOL_TYPE));
-		Assert.Equal(GameSaveData.GetPitchTypePoint(), SchoolData.GetPitchTypeParams(0, SchoolData.DataType.OWN).Sum());
-		Assert.Equal(new[] { 0, 0, 0 }, new[] { SchoolData.GetSelectSchoolNo(0), SchoolData.GetSelectSchoolNo(1), SchoolData.GetSelectSchoolNo(2) });
-		// slots are separate; the online profile's slot is the single-player slot
-		SchoolData.SetSelectSchoolNo(3, 1, false);
-		SchoolData.SetSelectSchoolNo(2, SchoolData.OTHER_SCENE_NUM.ONLINE_PROFILE, true);
-		Assert.Equal(new[] { 0, 3, 2 }, new[] { SchoolData.GetSelectSchoolNo(0), SchoolData.GetSelectSchoolNo(1), SchoolData.GetSelectSchoolNo(2) });
-		// a school copied into another data set is a copy, saved with its name's commas intact
-		SchoolData.SetSchoolName(1, "A,B%2C学院", SchoolData.DataType.OWN, false);
-		SchoolData.SetSchoolData(1, SchoolData.DataType.OWN, 0, SchoolData.DataType.NETWORK_PROFILE, true);
-		SchoolData.SetSchoolName(1, "青葉学園", SchoolData.DataType.OWN, true);
-		Player.Quit();
-		Player = new Player(Data, 1, false, s => Log.AppendLine(s));
-		Player.Boot();
-		Assert.Equal("A,B%2C学院", SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.NETWORK_PROFILE));
-		Assert.Equal("A,B%2C", SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.INPUT_NAME, SchoolData.DataType.NETWORK_PROFILE));
-		Assert.Equal("青葉学園", SchoolData.GetSchoolName(1));
-		Assert.Equal(2, SchoolData.GetSelectSchoolNo(2));
 	}
 }

@@ -40,6 +40,7 @@ namespace UnityEngine.StandIn
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
+            TouchScreenKeyboard.sOpen = null;
             PlayerPrefs.Reset();
             Application.Reset();
             PhysicsStep = null;

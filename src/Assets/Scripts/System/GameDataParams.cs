@@ -221,7 +221,6 @@ public static class GameDataParams
 		public Vector3 buttonOffset;
 		public Vector3 buttonSize;
 	}
-	private static RacketData[] mRacketDataList;
 
 	//=========================================================
 	// 取得
@@ -282,7 +281,7 @@ public static class GameDataParams
 	/// </summary>
 	public static int GetRacketNum()
 	{
-		return BAT_NUM;
+		return SingletonCustom<BatListManager>.Instance.GetBatNum();
 	}
 
 	/// <summary>
@@ -290,21 +289,14 @@ public static class GameDataParams
 	/// </summary>
 	public static RacketData GetRacketData( int _no )
 	{
-		if( mRacketDataList == null )
-		{
-			mRacketDataList = new RacketData[ BAT_NUM ];
-			for( int i = 0; i < BAT_NUM; i++ )
-			{
-				mRacketDataList[ i ] = new RacketData();
-				mRacketDataList[ i ].name = "バット" + ( i + 1 );
-				mRacketDataList[ i ].rarity = Rarity.NORMAL;
-				mRacketDataList[ i ].selectScale = new Vector3( 500.0f, 500.0f, 500.0f );
-				mRacketDataList[ i ].eulerAngles = new Vector3( 0.0f, 0.0f, 45.0f );
-				mRacketDataList[ i ].buttonOffset = Vector3.zero;
-				mRacketDataList[ i ].buttonSize = new Vector3( 120.0f, 120.0f, 120.0f );
-			}
-		}
-
-		return mRacketDataList[ _no ];
+		BatData bat = SingletonCustom<BatListManager>.Instance.GetBatData( _no );
+		RacketData data = new RacketData();
+		data.name = bat.GetName();
+		data.rarity = bat.GetRarity();
+		data.selectScale = new Vector3( 500.0f, 500.0f, 500.0f );
+		data.eulerAngles = new Vector3( 0.0f, 0.0f, 45.0f );
+		data.buttonOffset = Vector3.zero;
+		data.buttonSize = new Vector3( 120.0f, 120.0f, 120.0f );
+		return data;
 	}
 }

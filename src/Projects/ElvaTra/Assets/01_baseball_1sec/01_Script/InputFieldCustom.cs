@@ -9,6 +9,8 @@ public class InputFieldCustom : MonoBehaviour
 	public static bool AllDisableFlg;
 	// キーボードを開いている入力フィールド(キーボードは1つ)
 	private static InputFieldCustom mKeyboardField;
+	// 開いているキーボード
+	private static TouchScreenKeyboard mKeyboard;
 
 	// 表示テキスト
 	[SerializeField, HeaderAttribute("テキスト")]
@@ -35,8 +37,23 @@ public class InputFieldCustom : MonoBehaviour
 
 	void Update()
 	{
+		if( mKeyboardField != this )
+		{
+			return;
+		}
 		// 入力中の中止
-		if( AllDisableFlg && mKeyboardField == this )
+		if( AllDisableFlg )
+		{
+			mKeyboard.active = false;
+			mKeyboardField = null;
+		}
+		// キーボードで文字を確定した
+		else if( mKeyboard.status == TouchScreenKeyboard.Status.Done )
+		{
+			KeyboardDone( mKeyboard.text );
+		}
+		// キーボードが閉じられた(キャンセル)
+		else if( mKeyboard.status != TouchScreenKeyboard.Status.Visible )
 		{
 			mKeyboardField = null;
 		}
@@ -72,6 +89,7 @@ public class InputFieldCustom : MonoBehaviour
 			return;
 		}
 		mKeyboardField = this;
+		mKeyboard = TouchScreenKeyboard.Open( Text );
 		if( OnInputStart != null )
 		{
 			OnInputStart();
@@ -79,18 +97,10 @@ public class InputFieldCustom : MonoBehaviour
 	}
 
 	/// <summary>
-	/// キーボードで文字を確定した(このフィールドでキーボードが開いていなければ、このフィールドをタップしてから)
+	/// キーボードで文字を確定した
 	/// </summary>
-	public void KeyboardDone( string _text )
+	void KeyboardDone( string _text )
 	{
-		if( mKeyboardField != this )
-		{
-			ClickInputField();
-		}
-		if( mKeyboardField != this )
-		{
-			return;
-		}
 		mKeyboardField = null;
 		IsCanNotUseCharcterIncude = IncludeCanNotUseCharacter( _text );
 		Text = _text;
