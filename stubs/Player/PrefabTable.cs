@@ -30,6 +30,7 @@ namespace StandInPlayer
             RegisterMainGame();
             RegisterTournament();
             RegisterOnline();
+            RegisterMatchSelect();
         }
 
         // each area's part of the table (PrefabTable.<Area>.cs)
@@ -40,6 +41,7 @@ namespace StandInPlayer
         static partial void RegisterMainGame();
         static partial void RegisterTournament();
         static partial void RegisterOnline();
+        static partial void RegisterMatchSelect();
 
         /// <summary>Forgets the prefabs built so far (a new player starts from scratch).</summary>
         public static void Clear() { sCache.Clear(); }
