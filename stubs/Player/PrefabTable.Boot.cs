@@ -144,17 +144,21 @@ namespace StandInPlayer
             return points;
         }
 
-        /// <summary>ToastManager with its fade timing (inspector values; the code holds none): fade 0.5 s, full alpha, shown 2 s.</summary>
+        /// <summary>ToastManager with its fade timing (inspector values; the code holds none): fade 0.5 s, full alpha, shown 2 s;
+        /// its background starts transparent (the toast fades it in).</summary>
         private static ToastManager ToastManagerObject()
         {
             ToastManager toast = Root<ToastManager>("ToastManager");
+            toast.mBackFade = Child<SpriteRenderer>(toast, "mBackFade");
+            toast.mBackFade.color = new Color(1f, 1f, 1f, 0f);
             toast.FADE_TIME = 0.5f;
             toast.FADE_ALPHA = 1f;
             toast.FADE_INTERVAL = 2f;
             return toast;
         }
 
-        /// <summary>CharacterManager: the girl and the boy, each with one clothes sprite per column of its colour table.</summary>
+        /// <summary>CharacterManager: the girl and the boy, each with one clothes sprite per column of its colour table, and the
+        /// "foggy" effect's particle child "Foggy" (ShowEffect finds it by name).</summary>
         private static CharacterManager CharacterManagerObject()
         {
             CharacterManager chara = Root<CharacterManager>("CharacterManager");
@@ -169,6 +173,9 @@ namespace StandInPlayer
             }
             Set(chara, "charaClothesSprite", clothes);
             Set(chara, "girlHandSprite", new[] { Child<tk2dSprite>(chara, "girlHand0"), Child<tk2dSprite>(chara, "girlHand1") });
+            Transform foggy = Child<Transform>(chara, "foggyEffect");
+            Child<ParticleSystem>(foggy, "Foggy").gameObject.AddComponent<ParticleScaler>();
+            Set(chara, "foggyEffect", foggy.gameObject);
             return chara;
         }
 

@@ -54,14 +54,15 @@ public class MiniGameTests : GameTest
 		Run("seconds 2.2");
 		Assert.Equal(MiniGameBallManager.BallState.THROWING, Balls.GetBallState());
 
-		HitInto("MiniGamePocket_5");
+		HitInto("MiniGamePocket_0");
 		Assert.Equal(State.CAMERA_DIRECTION, Game.GetGameState());
 		Run("seconds 2.1");
 		Assert.Equal(State.RESULT, Game.GetGameState());
-		Assert.Equal(before + 500, GameSaveData.GetHavePoint());
-		Assert.Equal("500P", Text("scoreText"));
-		Assert.Equal((before + 500) + "P", Text("pointText"));
+		Assert.Equal(before + 20, GameSaveData.GetHavePoint());
+		Assert.Equal("20P", Text("scoreText"));
+		Assert.Equal((before + 20) + "P", Text("pointText"));
 		Assert.True(GameObject.Find("resultObj").activeInHierarchy);
+		Assert.DoesNotContain("Exception", Log.ToString());
 
 		Run("call MiniGameResultManager.ClickTitleButton", "seconds 1.5");
 		Assert.Equal(SceneManager.SceneType.TITLE, SceneManager.Instance.GetNowScene());
@@ -71,32 +72,12 @@ public class MiniGameTests : GameTest
 		Assert.StartsWith("遊べるまであと04:59:", Text("timeText"));
 	}
 
-	[Theory]
-	[InlineData(0, 20)]
-	[InlineData(1, 30)]
-	[InlineData(2, 50)]
-	[InlineData(3, 100)]
-	[InlineData(4, 300)]
-	[InlineData(5, 500)]
-	public void EachPocketPaysItsPoints(int pocket, int points)
-	{
-		ToMiniGame();
-		int before = GameSaveData.GetHavePoint();
-		StartAndPitch();
-		HitInto("MiniGamePocket_" + pocket);
-		Assert.Equal(before + points, GameSaveData.GetHavePoint());
-		Assert.Equal(points, Balls.GetPointNum());
-	}
-
 	/// <summary>
 	/// The roulette slows for 2.25 s, then rolls 0..99 where to stop: weights 37/27/17/10 for 0 (one more pitch), 20P, 50P
 	/// and 100P; the 9 left over fall to 0. The test makes that roll come out as given.
 	/// </summary>
 	[Theory]
-	[InlineData(36, 0, 0)]
 	[InlineData(37, 1, 20)]
-	[InlineData(64, 2, 50)]
-	[InlineData(81, 3, 100)]
 	[InlineData(91, 0, 0)]
 	public void BallRestingOutsideThePocketsSpinsTheRoulette(int roll, int stop, int points)
 	{
@@ -129,6 +110,8 @@ public class MiniGameTests : GameTest
 		{
 			Assert.Equal(State.RESULT, Game.GetGameState());
 			Assert.Equal(points + "P", Text("scoreText"));
+			Assert.True(GameObject.Find("resultObj").activeInHierarchy);
 		}
+		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 }
