@@ -87,6 +87,10 @@ namespace StandInPlayer
                 case "call": Call(args[0], args.Skip(1).ToList()); break;
                 case "tap": Touch(args[0], Vector2.zero); break;
                 case "drag": Touch(args[0], new Vector2(ParseFloat(args[1]), ParseFloat(args[2]))); break;
+                case "touch":
+                    Touch(null, new Vector2(ParseFloat(args[0]), ParseFloat(args[1])),
+                        args.Count > 3 ? new Vector2(ParseFloat(args[2]), ParseFloat(args[3])) : Vector2.zero);
+                    break;
                 case "key":
                     PlayerInput.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]));
                     Frames(1);
@@ -145,7 +149,12 @@ namespace StandInPlayer
         {
             GameObject target = FindObject(name);
             if (target == null) { mOutput("[Player] no object named " + name); return; }
-            Vector2 pos = ScreenPointOf(target);
+            Touch(target, ScreenPointOf(target), delta);
+        }
+
+        /// <summary>touch / tap / drag: the finger at that screen point, on the object (null: on no collider).</summary>
+        private void Touch(GameObject target, Vector2 pos, Vector2 delta)
+        {
             PlayerInput.SetTouch(target, pos, Vector2.zero, TouchPhase.Began);
             Frames(1);
             if (delta != Vector2.zero)

@@ -64,18 +64,21 @@ namespace StandInPlayer
             return stage.gameObject;
         }
 
-        /// <summary>A score board of that many innings (the inning numbers, both rows, the totals and the school names).</summary>
+        /// <summary>A score board of that many innings (the inning numbers, both rows, the totals and the school names); the
+        /// inning numbers and the "R" label hold their text (the code never writes them).</summary>
         private static GameObject InterimReportPrefab(string name, int frames)
         {
             InterimReportScore board = Root<InterimReportScore>(name);
             Set(board, "topPlayerScoreText", Texts(board, "TopScore", frames));
             Set(board, "botPlayerScoreText", Texts(board, "BotScore", frames));
-            Set(board, "inningNoText", Texts(board, "InningNo", frames));
+            Set(board, "inningNoText", Texts(board, "InningNo", frames).Select((t, i) => { t.text = (i + 1).ToString(); return t; }).ToArray());
             Set(board, "schoolNameText", Texts(board, "SchoolName", 2));
             // it is made under the hidden report panel, where the scene-data rule does not reach: the rest of its fields
             Set(board, "topPlayerTotalScoreText", Child<TextMeshPro>(board, "TopTotal"));
             Set(board, "botPlayerTotalScoreText", Child<TextMeshPro>(board, "BotTotal"));
-            Set(board, "runText", Child<TextMeshPro>(board, "R"));
+            TextMeshPro run = Child<TextMeshPro>(board, "R");
+            run.text = "R";
+            Set(board, "runText", run);
             Set(board, "scoreBoardFrame", Child<tk2dClippedSprite>(board, "Frame"));
             Set(board, "extraScoreBoardFrame", Child<tk2dClippedSprite>(board, "ExtraFrame"));
             Set(board, "totalScoreFrame", Child<tk2dSprite>(board, "TotalFrame"));
@@ -184,8 +187,9 @@ namespace StandInPlayer
             Set(runnerDisplay, "runnerIcon", Enumerable.Range(1, 3).Select(i => Child<tk2dSprite>(baseObj, "RunnerIcon" + i)).ToArray());
 
             // the pitcher's UI: the arrow panel (touchable) with one icon per pitch type (touchable, in enum order from the
-            // left: the icon's x is the way the pitch breaks), each with its circle and five gauge steps (param 0-5)
-            PitcherUI pitcherUI = Child<PitcherUI>(scene, "PitcherUI");
+            // left: the icon's x is the way the pitch breaks), each with its circle and five gauge steps (param 0-5); the UI sits at
+            // the 2D camera's centre, so a two-player match's panels (local y -390 / 387) are in each player's half
+            PitcherUI pitcherUI = At(Child<PitcherUI>(scene, "PitcherUI"), new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
             tk2dSprite arrow = Child<tk2dSprite>(pitcherUI, "PitcherArrow");
             arrow.gameObject.AddComponent<BoxCollider>();
             Set(pitcherUI, "pitcherArrow", arrow);

@@ -15,11 +15,11 @@ public class MatchTests : GameTest
 
 	/// <summary>From the start through the title (login bonus, help, "single player") to the match (3 innings), past the
 	/// first-time help, to the first pitch. The inning select has no script: its choice and its way on are called.</summary>
-	private void ToMatch(bool closeHelp = true)
+	private void ToMatch(bool closeHelp = true, string mode = "Single")
 	{
 		Player.Boot();
 		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn",
-			"call Scene_Title.ClickSingleBtn", "seconds 1.2", "call GameSaveData.SetSelectInningIndex 0",
+			"call Scene_Title.Click" + mode + "Btn", "seconds 1.2", "call GameSaveData.SetSelectInningIndex 0",
 			"call SceneManager.NextScene MAIN_GAME", "seconds 3");
 		if (!closeHelp) return;
 		Assert.True(Scene_Help.Instance.IsOpen());
@@ -232,6 +232,26 @@ public class MatchTests : GameTest
 		int no = HitCheckRouletteManager.Instance.GetStopRouletteNo();
 		Assert.Equal(new[] { "ヒット", "ツーベース", "アウト", "ダブルプレー" }[no], Text());
 		Assert.Equal(no == 2 ? 1 : no == 3 ? 2 : 0, BallCountManager.Instance.GetOutCount());
+	}
+
+	[Fact]
+	public void TwoPlayersPitchAndSwingEachInTheirOwnHalfOfTheScreen()
+	{
+		ToMatch(false, "Multi");   // no help before a two-player match
+		// player 2 (top half) pitches up the screen; player 1 (bottom half) swings and misses: a strike
+		Run("seconds 4.1", "drag Pitch_STRAIGHT 0 100", "touch 320 200");
+		Assert.Equal(BallManager.BallState.THROWING, BallManager.Instance.GetBallState());
+		Assert.Equal(BatManager.BatState.SWING, BatManager.Instance.GetBatState());
+		Run("trigger StopBat Bat", "trigger Ball Strike", "trigger Ball NoHit", "seconds 2.2");
+		Assert.Equal(1, BallCountManager.Instance.GetStrikeCount());
+		// the other way round: player 1 pitches, player 2 swings and hits a home run
+		RunAll(CHANGE, new[] { "seconds 0.5", "drag Pitch_STRAIGHT 0 -100", "touch 320 900" });
+		Assert.Equal(BallManager.BallState.THROWING, BallManager.Instance.GetBallState());
+		Assert.Equal(BatManager.BatState.SWING, BatManager.Instance.GetBatState());
+		Run("collide Batter Ball", "trigger Ball HomeRun", "collide Ball PocketFloor", "seconds 5");
+		Assert.Equal(1, ScoreManager.Instance.GetTotalScore(1));
+		Assert.Equal("1", TextOf(ScoreManager.Instance, "botScoreText"));
+		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
