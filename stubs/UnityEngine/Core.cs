@@ -101,7 +101,6 @@ namespace UnityEngine
 
         private static JsonElement Box<T>(T v) { return JsonSerializer.SerializeToElement(v); }
         public static void SetInt(string key, int value) { Data[key] = Box(value); }
-        public static void SetFloat(string key, float value) { Data[key] = Box(value); }
         public static void SetString(string key, string value) { Data[key] = Box(value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0)
         {

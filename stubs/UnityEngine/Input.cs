@@ -14,7 +14,6 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -47,7 +46,7 @@ namespace UnityEngine.StandIn
         {
             TouchedObject = target;
             Input.sTouches.Clear();
-            Input.sTouches.Add(new Touch { position = position, phase = phase, deltaTime = Time.unscaledDeltaTime });
+            Input.sTouches.Add(new Touch { position = position, phase = phase });
         }
         public static void ClearTouch() { Input.sTouches.Clear(); TouchedObject = null; }
         internal static void Reset() { TouchedObject = null; }

@@ -26,9 +26,11 @@ public abstract class GameTest : IDisposable
 		return Log.ToString(from, Log.Length - from);
 	}
 
+	/// <summary>Every run ends with no exception printed (a script's uncaught exception is a defect).</summary>
 	public void Dispose()
 	{
 		Player.Quit();
 		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 }

@@ -27,7 +27,6 @@ public class MatchSelectTests : GameTest
 		Assert.Equal(MainGameManager.InningType.BOTTOM, MainGameManager.Instance.GetNowInningType());
 		Run("call MainGameManager.DebugChangeTurn", "seconds 2.2");
 		Assert.Equal(MainGameManager.GameState.RESULT, MainGameManager.Instance.GetGameState());
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
@@ -38,7 +37,6 @@ public class MatchSelectTests : GameTest
 		Assert.Equal(SceneManager.SceneType.TITLE, Now());
 		Run("call Scene_Title.ClickSingleBtn", "seconds 1.2", "tap inningBtn0", "seconds 1.2", "tap selectBtn0", "seconds 1.2", "key Escape", "seconds 1.2");
 		Assert.Equal(SceneManager.SceneType.SCHOOL_EDIT_SELECT, Now());
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
@@ -55,6 +53,5 @@ public class MatchSelectTests : GameTest
 		Assert.Equal(SceneManager.SceneType.MAIN_GAME, Now());
 		Assert.NotNull(StageManager.Instance.transform.Find("stage_05(Clone)"));
 		Assert.Equal(9, GameSaveData.GetSelectInningNum());
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 }

@@ -251,7 +251,6 @@ public class MatchTests : GameTest
 		Run("collide Batter Ball", "trigger Ball HomeRun", "collide Ball PocketFloor", "seconds 5");
 		Assert.Equal(1, ScoreManager.Instance.GetTotalScore(1));
 		Assert.Equal("1", TextOf(ScoreManager.Instance, "botScoreText"));
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]

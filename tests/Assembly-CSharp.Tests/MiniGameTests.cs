@@ -62,7 +62,6 @@ public class MiniGameTests : GameTest
 		Assert.Equal("20P", Text("scoreText"));
 		Assert.Equal((before + 20) + "P", Text("pointText"));
 		Assert.True(GameObject.Find("resultObj").activeInHierarchy);
-		Assert.DoesNotContain("Exception", Log.ToString());
 
 		Run("call MiniGameResultManager.ClickTitleButton", "seconds 1.5");
 		Assert.Equal(SceneManager.SceneType.TITLE, SceneManager.Instance.GetNowScene());
@@ -112,6 +111,5 @@ public class MiniGameTests : GameTest
 			Assert.Equal(points + "P", Text("scoreText"));
 			Assert.True(GameObject.Find("resultObj").activeInHierarchy);
 		}
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 }

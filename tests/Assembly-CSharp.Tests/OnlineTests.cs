@@ -167,7 +167,6 @@ public class OnlineTests : GameTest
 		Assert.Equal("バット13", GameObject.Find("racketNameText").GetComponent<TextMesh>().text);
 		// two stars of five lit
 		Assert.Equal(new[] { 1f, 1f, 0f }, Enumerable.Range(0, 3).Select(i => GameObject.Find("rarity" + i).GetComponent<TextMesh>().color.a));
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]

@@ -121,7 +121,6 @@ public class SchoolTests : GameTest
 		CharacterDataPlate[] plates = ToSchoolEdit(1);
 		Assert.Equal("大谷", plates[0].GetCharacterData().name);
 		Assert.Equal("高等学校", Text("schoolTypeText"));
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]

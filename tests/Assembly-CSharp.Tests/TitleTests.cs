@@ -87,7 +87,7 @@ public class TitleTests : GameTest
 			GameSaveData.SetSelectMainGameMode(Mode.NONE);
 			GameSaveData.SetCpuStrength(GameDataParams.AiStrength.STRONG);
 			GameSaveData.SetCpuTacticsType(GameDataParams.AiTacticsType.TECHNIC);
-			Run("call Scene_Title." + c.click, "seconds 1.2");
+			Run("call Scene_Title." + c.click, "seconds 3");  // the ranking loads before the test leaves
 			Assert.Equal(c.scene, SM.GetNowScene());
 			if (c.mode != null) Assert.Equal(c.mode, GameSaveData.GetSelectMainGameMode());
 			if (c.click == "ClickSingleBtn")

@@ -60,7 +60,6 @@ public class TournamentTests : GameTest
 		UnityEngine.Random.InitState(8);                                                                // drew 豊山高校 twice
 		ToTournament();
 		Assert.Equal(8, Enumerable.Range(0, 8).Select(School).Distinct().Count());
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]
@@ -74,7 +73,6 @@ public class TournamentTests : GameTest
 		Assert.Equal("あとで", GameObject.Find("DM/DMButton_1/mText").GetComponent<TextMesh>().text);
 		Run("call DMButton@DMButton_1.ClickButton", "seconds 0.5", "tap " + SCENE + "victoryProduction/fireWorksManagerFade", "seconds 1");
 		Assert.StartsWith("関東大会は\n明日開催されます", Dialog());
-		Assert.DoesNotContain("Exception", Log.ToString());
 	}
 
 	[Fact]

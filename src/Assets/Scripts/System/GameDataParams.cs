@@ -277,11 +277,11 @@ public static class GameDataParams
 	}
 
 	/// <summary>
-	/// 一覧に並べるバットの数
+	/// 一覧に並べるバットの数(フィールド初期化子から呼ばれるのでシングルトンを探さない)
 	/// </summary>
 	public static int GetRacketNum()
 	{
-		return SingletonCustom<BatListManager>.Instance.GetBatNum();
+		return BAT_NUM;
 	}
 
 	/// <summary>
