@@ -15,8 +15,8 @@ public class EquipmentTests : GameTest
 		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn");
 	}
 
-	/// <summary>Title's one-player or two-player button, inning select (a blank scene here: its button is the call), bat select
-	/// with its first help closed; setup runs at the inning select. GameSaveData's in-memory state outlives a Player in this
+	/// <summary>Title's one-player or two-player button, then straight on to the bat select (a call past the inning, school and
+	/// area selects) with its first help closed; setup runs at the inning select. GameSaveData's in-memory state outlives a Player in this
 	/// process: the edit flag starts off.</summary>
 	void ToBatSelect(bool multi, params string[] setup)
 	{
@@ -104,7 +104,7 @@ public class EquipmentTests : GameTest
 	[Fact]
 	public void MultiAgainstCpuDrawsTheCpuBat()
 	{
-		ToBatSelect(true, "call GameSaveData.SetIsVsCpu true");   // the title sets two players: the inning select (blank) would set a CPU
+		ToBatSelect(true, "call GameSaveData.SetIsVsCpu true");   // the title sets two players: the call makes player 2 the CPU
 		Run(Tap(0), "call Scene_BatSelect.ClickDecisionBtn");
 		int cpuBat = GameSaveData.GetSelectBatNo(1);
 		Assert.InRange(cpuBat, 0, GameDataParams.BAT_NUM * 3 / 5 - 1);   // COMMON draws from the first 3/5 of the bats

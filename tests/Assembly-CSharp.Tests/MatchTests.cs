@@ -14,7 +14,7 @@ public class MatchTests : GameTest
 	private static readonly string[] CHANGE = { "call MainGameManager.DebugChangeTurn", "seconds 7.3" };
 
 	/// <summary>From the start through the title (login bonus, help, "single player") to the match (3 innings), past the
-	/// first-time help, to the first pitch. The inning select has no script: its choice and its way on are called.</summary>
+	/// first-time help, to the first pitch. Past the inning select, its choice and a way straight to the match are called.</summary>
 	private void ToMatch(bool closeHelp = true, string mode = "Single")
 	{
 		Player.Boot();

@@ -13,8 +13,8 @@ public class SchoolTests : GameTest
 		Run("seconds 5", "call DMButton.ClickButton", "call RoginBonus.CloseListDialog", "seconds 0.5", "call Scene_Help.ClickCloseBtn");
 		switch (mode)
 		{
-			// two players: the title's button, then the inning select (a blank screen, not written) would move on
-			case "MULTI": return Run("call Scene_Title.ClickMultiBtn", "seconds 2", "call SceneManager.NextScene SCHOOL_EDIT_SELECT", "seconds 2");
+			// two players: the title's button, then the inning select
+			case "MULTI": return Run("call Scene_Title.ClickMultiBtn", "seconds 2", "tap inningBtn0", "seconds 2");
 			// national expedition: event select, then the online screen's school button
 			case "NETWORK": return Run("call Scene_Title.ClickEventBtn", "seconds 2", "call Scene_EventSelect.ClickEventBtn 0", "seconds 3", "call OnlineProfile.ClickSelectSchoolButton", "seconds 2");
 			default: return Run("call Scene_Title.ClickSchoolEditBtn", "seconds 2");
