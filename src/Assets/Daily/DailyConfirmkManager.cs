@@ -132,7 +132,7 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 		if( DEBUG ){	Debug.Log( "今回引いた時刻 = " + (float)(mStandardTime.Hour*HOUR_CONVERT_MILLISECONDS+mCheckTimeSpan.Ticks/10000)/1000/60/60 );	}
 		
 		
-		if ( ( mStandardTime.Hour + 1 ) * HOUR_CONVERT_MILLISECONDS + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY ) {
+		if ( mStandardTime.TimeOfDay.Ticks/10000 + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY ) {
 			if( DEBUG ){	Debug.Log( "日付が変わったので引く" );	}
 			return true;
 		}
