@@ -91,7 +91,7 @@ public class FireWorksManager : MonoBehaviour
         width = GetComponent<BoxCollider2D>().size.x / 2.0f;
         height = GetComponent<BoxCollider2D>().size.y;
 
-        if(nowTime > 1.0f / (createRate * 0.1f)) {
+        if(nowTime > 1.0f / (createRate * 0.1f) && Array.Exists(isCreateEffective, e => e)) {
             do {
                 createFirworksType = UnityEngine.Random.Range(0, fireWorksList.FireworksTypeNum); 
             } while(!isCreateEffective[createFirworksType]);
