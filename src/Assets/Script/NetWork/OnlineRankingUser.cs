@@ -69,14 +69,14 @@ public class OnlineRankingUser : MonoBehaviour {
         deleteOkFlg = false;
         showOkFlg = false;
 
-        if ( OnlineUserData.AchiveList.Length <= user.schoolData.achieve1 )
+        if ( OnlineUserData.AchiveList.GetLength(0) <= user.schoolData.achieve1 )
         {
             user.schoolData.achieve1 = 1;
             user.schoolData.achieve2 = 0;
             user.schoolData.achieveLink = 0;
         }
 
-        if ( OnlineUserData.AchiveList.Length <= user.schoolData.achieve2 )
+        if ( OnlineUserData.AchiveList.GetLength(0) <= user.schoolData.achieve2 )
         {
             user.schoolData.achieve1 = 1;
             user.schoolData.achieve2 = 0;
