@@ -797,6 +797,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 
     public void AccessEnd( RESULT _result )
     {
+        if ( !this.accessFlg && this.AccessQueue.Count == 0 )
+        {
+            return;
+        }
         this.returnData.result = _result;
         if ( _result == RESULT.OLD_VERSION )
         {
