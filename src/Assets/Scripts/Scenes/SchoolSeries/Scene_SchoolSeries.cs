@@ -109,6 +109,7 @@ public class Scene_SchoolSeries : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        isApperPanel = false;
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.TOP);
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM,true);
         iTween.Stop(linesObj);
