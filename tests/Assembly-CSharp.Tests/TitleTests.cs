@@ -284,12 +284,14 @@ public class TitleOfflineTests : GameTest
 	public TitleOfflineTests() : base(true) { }
 
 	[Fact]
-	public void LoginBonusClosesAtOnce()
+	public void LoginBonusClosesAtOnceAndTheOfferWallShowsNothing()
 	{
 		Player.Boot();
 		Run("seconds 2");
 		Assert.True(Scene_Help.Instance.IsOpen());
 		Assert.Equal(1000, GameSaveData.GetHavePoint());
 		Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_ROGIN_COUNT", 0));
+		Run("call Scene_Help.ClickCloseBtn", "call PointGetManager.OpenDialog", "seconds 1.1", "call PointGetManager.ClickRewardButton", "frames 1");
+		Assert.True(PointGetManager.Instance.IsOpenDialog());
 	}
 }

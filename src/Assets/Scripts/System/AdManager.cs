@@ -164,6 +164,7 @@ public class AdManager : MonoBehaviour
 
 	// applovin
 	private AppLovin myApplovin;
+	private bool appLovinRewardApproved = false;		// 報酬が承認されたか
 
 	// admob
 	public string FDP_UNIT_ID_ANDROID;					// マネタイズポイント
@@ -329,6 +330,7 @@ public class AdManager : MonoBehaviour
 			IMobileSdkAdsUnityPlugin.start( IM_NATIVE_ID_2 );
 
 			// maio
+			isAdInit = true;
 			InitMaio ( MAIO_ID , gameObject.name );
 			SetMaioAdTestMode ( MAIO_TEST_MODE );
 
@@ -1243,7 +1245,7 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	public void ShowTapjoyOfferWall()
 	{
-		if (tapjoyOfferWall.IsContentReady())
+		if (tapjoyOfferWall != null && tapjoyOfferWall.IsContentReady())
 		{
 			Debug.Log( "offerwall_redy" );
 			tapjoyOfferWall.ShowContent();
@@ -1522,6 +1524,7 @@ public class AdManager : MonoBehaviour
 		if(ev.Contains("REWARDAPPROVEDINFO"))
 		{
 			Debug.Log( "AppLovin REWARDAPPROVEDINFO" );
+			appLovinRewardApproved = true;
 		}
 		else if(ev.Contains("LOADEDREWARDED"))
 		{
@@ -1538,7 +1541,9 @@ public class AdManager : MonoBehaviour
 			Debug.Log( "AppLovin HIDDENREWARDED" );
 			// 次の広告を読み込む
 			AppLovin.LoadRewardedInterstitial();
-			CompleteVideoAd ( true );
+			bool approved = appLovinRewardApproved;
+			appLovinRewardApproved = false;
+			CompleteVideoAd ( approved );
 		}
 	}
 
