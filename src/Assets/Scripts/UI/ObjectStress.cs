@@ -20,6 +20,11 @@ public class ObjectStress : MonoBehaviour
         elapsedTime = 0f;
     }
 
+    private void OnDisable()
+    {
+        transform.localScale = baseScale;
+    }
+
     private void Update()
     {
         elapsedTime += Time.deltaTime;
