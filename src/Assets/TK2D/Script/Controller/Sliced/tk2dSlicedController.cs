@@ -246,7 +246,7 @@ public class tk2dSlicedController : tk2dSpriteController {
 	/// <value>設定値</value>
 	public Vector2 Scale{
 		get{ return Sliced.scale; }
-		set{ SetScale( value ); }
+		set{ Sliced.scale = new Vector3( value.x, value.y, Sliced.scale.z ); }
 	}
 	
 	/// <summary>
