@@ -294,7 +294,7 @@ public class AudioManager : SingletonCustom<AudioManager> {
         }
         public void tagVoicePlayList(VOICE_GIRL_INDEX _index,bool _active=true,float _waitTime=0.0f,bool _loop=false,float _setTime=0,float _volume=1.0f)
         {
-            mType=AUDIO_TYPE.BGM;
+            mType=AUDIO_TYPE.VOICE_GIRL;
             mVoiceGirlIndex=_index;
             mActive=_active;
             mWaitTime=_waitTime;
@@ -303,7 +303,7 @@ public class AudioManager : SingletonCustom<AudioManager> {
         }
         public void tagVoicePlayList(VOICE_BOY_INDEX _index,bool _active=true,float _waitTime=0.0f,bool _loop=false,float _setTime=0,float _volume=1.0f)
         {
-            mType=AUDIO_TYPE.BGM;
+            mType=AUDIO_TYPE.VOICE_BOY;
             mVoiceBoyIndex=_index;
             mActive=_active;
             mWaitTime=_waitTime;
