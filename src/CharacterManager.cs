@@ -218,6 +218,7 @@ public class CharacterManager : SingletonCustom<CharacterManager>{
 		}
 		else
 		{
+			iTween.Stop(gameObject);
 			charaSprite.color = new Color(1, 1, 1, 1);
 			faceSprite.color = new Color(1, 1, 1, 1);
 			for (int i = 0; i < girlHandSprite.Length; i++)
@@ -678,6 +679,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>{
 					girlHandSprite[i].color = new Color(1, 1, 1, 0);
 				}
 				boyHandSprite.color = new Color(1, 1, 1, 0);
+				for (int i = 0; i < charaClothesSprite[charaType].sprite.Length; i++)
+				{
+					colorTemp = charaClothesSprite[charaType].sprite[i].color;
+					colorTemp.a = 0f;
+					charaClothesSprite[charaType].sprite[i].color = colorTemp;
+					charaClothesSprite[charaType].sprite[i].gameObject.SetActive(true);
+				}
 
 				iTween.Stop(gameObject);
 				iTween.ValueTo(gameObject, iTween.Hash(
