@@ -25,7 +25,7 @@ public class CutomCharacterList : SingletonCustom<CutomCharacterList>
 		textInfo = new StringInfo(_str);
 		for(int i = 0; i < textInfo.LengthInTextElements; i++)
 		{
-			if(customFont.IndexOf(textInfo.SubstringByTextElements(i, 1)) >= 0)
+			if(customFont.IndexOf(textInfo.SubstringByTextElements(i, 1)) < 0)
 			{
 				return i;
 			}
