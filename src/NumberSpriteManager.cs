@@ -316,7 +316,7 @@ public class NumberSpriteManager : MonoBehaviour
 					{
 						if(i != 0)
 						{
-							return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i].transform.position) / 2f;
+							return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i - 1].transform.position) / 2f;
 						}
 						return transform.position;
 					}
