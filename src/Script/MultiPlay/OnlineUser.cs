@@ -109,12 +109,12 @@ public class OnlineUser : MonoBehaviour {
 	}
 
 	public void SetAchieve ( int _achieve1, int _achieve2, int _achieveLink ) {
-		if ( OnlineUserData.AchiveList.Length <= _achieve1 ) {
+		if ( OnlineUserData.AchiveList.GetLength ( 0 ) <= _achieve1 ) {
 			_achieve1 = 1;
 			_achieve2 = 0;
 			_achieveLink = 0;
 		}
-		if ( OnlineUserData.AchiveList.Length <= _achieve2 ) {
+		if ( OnlineUserData.AchiveList.GetLength ( 0 ) <= _achieve2 ) {
 			_achieve1 = 1;
 			_achieve2 = 0;
 			_achieveLink = 0;
