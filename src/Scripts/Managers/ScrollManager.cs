@@ -127,12 +127,12 @@ public class ScrollManager : StateBaseClass
 			maxScrollLength.y	= Mathf.Abs( mEndAnchor.transform.localPosition.y - mStartPos.y ) ;
 			maxScrollLength.z	= Mathf.Abs( mEndAnchor.transform.localPosition.z - mStartPos.z ) ;
 		}
-		// 終点がない場合は長さ0
+		// 終点がない場合は最終座標からの長さ
 		else
 		{
-			maxScrollLength.x	= 0.0f ;
-			maxScrollLength.y	= 0.0f ;
-			maxScrollLength.z	= 0.0f ;
+			maxScrollLength.x	= Mathf.Abs( mEndPos.x - mStartPos.x ) ;
+			maxScrollLength.y	= Mathf.Abs( mEndPos.y - mStartPos.y ) ;
+			maxScrollLength.z	= Mathf.Abs( mEndPos.z - mStartPos.z ) ;
 		}
 
 		mTouchFlg		= false ;
@@ -234,11 +234,11 @@ public class ScrollManager : StateBaseClass
 
 				if( AUTO_SCROLL_FLG == true )
 				{
-					if( Mathf.Abs( mScrollObj.transform.localPosition.x - mAutoScrollAnchor[ mNowAnchorNo ].x ) <= AUTO_SCROLL_NEED_LENGTH )
+					if( Mathf.Abs( mScrollObj.transform.localPosition.x - mAutoScrollAnchor[ mNowAnchorNo ].x - mStartPos.x ) <= AUTO_SCROLL_NEED_LENGTH )
 					{
 						ForcingMove( mNowAnchorNo ) ;
 					}
-					else if( mScrollObj.transform.localPosition.x < mAutoScrollAnchor[ mNowAnchorNo ].x )
+					else if( mScrollObj.transform.localPosition.x < mAutoScrollAnchor[ mNowAnchorNo ].x + mStartPos.x )
 					{
 						ForcingMove( Mathf.Max( 0 , Mathf.Min( mNowAnchorNo + 1 , mAutoScrollAnchor.Length - 1 ) ) ) ;
 					}
@@ -394,11 +394,11 @@ public class ScrollManager : StateBaseClass
 				// 自然停止に近い数値の場合
 				if( SingletonCustom<TouchManager>.Instance.Length( Vector3.zero , mAccele ) <= AUTO_SCROLL_CHECK_SPEED )
 				{
-					if( Mathf.Abs( mScrollObj.transform.localPosition.x - mAutoScrollAnchor[ mNowAnchorNo ].x ) <= AUTO_SCROLL_NEED_LENGTH )
+					if( Mathf.Abs( mScrollObj.transform.localPosition.x - mAutoScrollAnchor[ mNowAnchorNo ].x - mStartPos.x ) <= AUTO_SCROLL_NEED_LENGTH )
 					{
 						ForcingMove( mNowAnchorNo ) ;
 					}
-					else if( mScrollObj.transform.localPosition.x < mAutoScrollAnchor[ mNowAnchorNo ].x )
+					else if( mScrollObj.transform.localPosition.x < mAutoScrollAnchor[ mNowAnchorNo ].x + mStartPos.x )
 					{
 						ForcingMove( Mathf.Max( 0 , Mathf.Min( mNowAnchorNo + 1 , mAutoScrollAnchor.Length - 1 ) ) ) ;
 					}
@@ -832,7 +832,7 @@ public class ScrollManager : StateBaseClass
 
 		// アンカー座標代入
 		_anchorNo	= Mathf.Min( Mathf.Max( _anchorNo , 0 ) , mAutoScrollAnchor.Length - 1 ) ;
-		mAutoScrollPos	= mAutoScrollAnchor[ _anchorNo ] ;
+		mAutoScrollPos	= mAutoScrollAnchor[ _anchorNo ] + mStartPos ;
 
 		// 自動スクロール状態に移行
 		SetState( StateAutoScroll ) ;
