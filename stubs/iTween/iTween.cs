@@ -283,11 +283,10 @@ public class iTween : MonoBehaviour
         }
     }
 
-    /// <summary>ValueTo: float, int (when both ends are ints), Vector2, Vector3, Color or Rect.</summary>
+    /// <summary>ValueTo: float (ints are cast to floats, as iTween does), Vector2, Vector3, Color or Rect.</summary>
     private Action<float> PrepareValue()
     {
         object a = mArgs["from"], b = mArgs["to"];
-        if (a is int ia && b is int ib) return p => mCurrentValue = Mathf.RoundToInt(Ease((float)ia, ib, p));
         if (IsNumber(a) && IsNumber(b))
         {
             float fa = Convert.ToSingle(a), fb = Convert.ToSingle(b);

@@ -111,6 +111,11 @@ public class OnlineBattleTests : GameTest
 		Assert.Equal("<size=45>週の戦績</size> 1勝0敗", Text<Text>(dialog, "battleWinResult"));
 		Assert.Equal(points + 150, GameSaveData.GetHavePoint());
 		Assert.Equal(new[] { 1, 0, 1, 0 }, counts.Select(k => Long(Mine("UserData"), k)));   // mirrored at the login back home
+		UnityEngine.Advertisements.Advertisement.TestReadyPlacement = "rewardedVideo";
+		try { Run("call OnlineBattleDialog.ClickDoublePoint", "seconds 1.5"); }   // a video doubles the points, counting up to 300
+		finally { UnityEngine.Advertisements.Advertisement.TestReadyPlacement = null; }
+		Assert.Equal(points + 300, GameSaveData.GetHavePoint());
+		Assert.StartsWith("<color=#FF8282FF>300Point", Text<Text>(dialog, "battleWinReward"));
 		Run("call OnlineBattleDialog.ClickHide", "seconds 1");
 		Assert.False(dialog.IsShowDialog());
 		Assert.Equal(OnlineMain.STATE_TYPE.NONE, Main.StateType);

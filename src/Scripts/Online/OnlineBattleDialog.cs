@@ -337,7 +337,13 @@ public class OnlineBattleDialog : MonoBehaviour
 	private void DoublePointDirection()
 	{
 		// アニメーション（ポイント増加演出）
-		iTween.ValueTo( gameObject, iTween.Hash( "from", getPointNum, "to", getPointNum * 2, "time", 1.0f, "onupdate", "OnUpdateDoublePoint" ) );
+		iTween.ValueTo( gameObject, iTween.Hash( "from", getPointNum, "to", getPointNum * 2, "time", 1.0f, "onupdate", "OnUpdateDoublePointValue" ) );
+	}
+
+	// アニメーション（ポイント増加演出）
+	private void OnUpdateDoublePointValue(float _point)
+	{
+		OnUpdateDoublePoint( Mathf.RoundToInt( _point ) );
 	}
 
 	// アニメーション（ポイント増加演出）
