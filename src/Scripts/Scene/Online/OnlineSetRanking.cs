@@ -33,7 +33,7 @@ public class OnlineSetRanking : UIBehaviour, IInfiniteScrollSetup
 	// update item
 	public void OnUpdateItem (int rankCount, GameObject obj)
 	{
-		if (rankCount < 0 || rankCount >= max) {
+		if (rankCount < 0 || rankCount >= max || dailyUser == null || rankCount >= dailyUser.Length) {
 			
 			obj.SetActive (false);
 		} else 
