@@ -593,7 +593,7 @@ public class Scene_BatSelect : MonoBehaviour {
 					isDecisionPlayer [j] = true;
 					isSelectBat [j] = true;
 					CalcManager.mCalcVector3 = playerMark [j].transform.localPosition;
-					playerMark [j].transform.parent = selectBatBtn [GetSelectBatNo(j)].Button ().transform;
+					playerMark [j].transform.parent = selectBatBtn [System.Array.IndexOf (BatListManager.Instance.GetSelectBatOrder (), GetSelectBatNo(j))].Button ().transform;
 					playerMark [j].transform.localPosition = CalcManager.mCalcVector3;
 					playerMark [j].transform.SetLocalScale (1, 1, 1);
 					playerMark [j].gameObject.SetActive (true);
