@@ -187,10 +187,13 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void TenRunLeadAfterAnInningIsACalledGame()
+	public void TenRunLeadAfterTheSecondInningIsACalledGame()
 	{
 		ToMatch();
 		for (int i = 0; i < 10; i++) Run("call ScoreManager.AddScore 0");
+		Run(CHANGE);
+		Run(CHANGE);  // a 3-inning game is called after its 2nd inning, not its 1st
+		Assert.False(MainGameManager.Instance.IsCalledGame());
 		Run(CHANGE);
 		Run("call MainGameManager.DebugChangeTurn", "seconds 4.8");
 		Assert.Equal(MainGameManager.GameState.RESULT, MainGameManager.Instance.GetGameState());

@@ -854,9 +854,9 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             Debug.Log("result_0");
         }
         //3回終了時点で10点差以上あったので終了
-        else if (GameSaveData.GetSelectInningNum() == 3 && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP ||
-            (GameSaveData.GetSelectInningNum() == 5 && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP || 
-            GameSaveData.GetSelectInningNum() == 9 && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP))
+        else if (GameSaveData.GetSelectInningNum() == 3 && GetInningNum() - 1 == THREE_INNING_CALLED_INNING_NUM && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP ||
+            (GameSaveData.GetSelectInningNum() == 5 && GetInningNum() - 1 == FIVE_INNING_CALLED_INNING_NUM && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP || 
+            GameSaveData.GetSelectInningNum() == 9 && (GetInningNum() - 1 == NINE_INNING_CALLED_INNING_NUM_0 || GetInningNum() - 1 == NINE_INNING_CALLED_INNING_NUM_1) && topScore - bottomScore >= 10 && GetNowInningType() == InningType.TOP))
         {
             isCalledGame = true;
             SetGameState(GameState.RESULT);
