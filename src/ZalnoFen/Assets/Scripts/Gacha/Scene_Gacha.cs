@@ -716,6 +716,8 @@ public class Scene_Gacha : StateBaseClass
             if (randomNum < 10) rarity = GameDataParams.Rarity.SUPER_RARE;
             //レア
             else if (randomNum < 30) rarity = GameDataParams.Rarity.RARE;
+            //ノーマル
+            else rarity = GameDataParams.Rarity.NORMAL;
         }
 
 
@@ -953,6 +955,8 @@ public class Scene_Gacha : StateBaseClass
             if(Random.Range(0, 100) <= 80)getItemType = GetItemType.BAT;
             else getItemType = GetItemType.UNIFORM;
             
+            isRareBox = false;
+
             //それぞれ抽選
             if (getItemType == GetItemType.BAT) SelectGetBatData();
             else SelectGetUniformData();
