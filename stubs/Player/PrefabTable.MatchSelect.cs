@@ -1,4 +1,4 @@
-// The player's prefab table, match select part (issue 14): the inning select with one button per inning choice
+// The player's prefab table, match select part: the inning select with one button per inning choice
 // (GameSaveData's inning list) and the area select with one button per stage (the stages of the match part).
 using System.Linq;
 using System.Reflection;

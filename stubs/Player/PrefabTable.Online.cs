@@ -1,4 +1,4 @@
-// The player's prefab table, online part (issues 10/11): the scene prefab "Scene_OnlineBattle" (Scene_Online and its
+// The player's prefab table, online part: the scene prefab "Scene_OnlineBattle" (Scene_Online and its
 // screens: profile, main with the Japan map, bat list viewer, ranking; the dialogs) and the prefabs its screens instantiate
 // (the weekly ranking panel, the profile picker and the title picker, each with its InfiniteScroll list and row). Only what the jobs cannot run
 // without is set: which objects a screen holds, the array lengths the code indexes (from its own enums), the objects

@@ -1,4 +1,4 @@
-// The player's prefab table, school part (issue 4): the school select screen (four school buttons, the "leave it to me"
+// The player's prefab table, school part: the school select screen (four school buttons, the "leave it to me"
 // slot, the two players' marks, the school details dialog) and the school edit screen (the player plate prefab with its
 // own name field, the school name field and its suffix pull-down, the pitch-type dialog with its gauges).
 using System.Linq;

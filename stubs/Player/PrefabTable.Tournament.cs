@@ -1,4 +1,4 @@
-// The player's prefab table, tournament part (issue 9): the scene prefab "Scene_Tournament" with the bracket's eight
+// The player's prefab table, tournament part: the scene prefab "Scene_Tournament" with the bracket's eight
 // school plates, its lines (rounds of 4, 2 and 1 matches), the productions (opening, match start, elimination,
 // victory with its fireworks), the reward, school-details and help dialogs. Lengths come from the code's own indexing.
 using System.Collections.Generic;

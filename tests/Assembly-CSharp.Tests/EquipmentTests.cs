@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Bat select and uniform select (issue 5): the jobs from the player's start, then the unlock and in-use rules.</summary>
+/// <summary>Bat select and uniform select: the jobs from the player's start, then the unlock and in-use rules.</summary>
 public class EquipmentTests : GameTest
 {
 	const string LOCKED_BAT = "解放されていないバットのため\n選択できません";

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 14: the inning select and the area select, the way from the title to a match.</summary>
+/// <summary>The inning select and the area select, the way from the title to a match.</summary>
 public class MatchSelectTests : GameTest
 {
 	static SceneManager.SceneType Now() { return SceneManager.Instance.GetNowScene(); }

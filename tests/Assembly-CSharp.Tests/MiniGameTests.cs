@@ -4,7 +4,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using State = MiniGameManager.GameState;
 
-/// <summary>Issue 7: the mini game, from the title's button; ball, bat, pocket and desk contacts come from the script.</summary>
+/// <summary>The mini game, from the title's button; ball, bat, pocket and desk contacts come from the script.</summary>
 public class MiniGameTests : GameTest
 {
 	private static MiniGameManager Game { get { return MiniGameManager.Instance; } }

@@ -9,7 +9,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 11: online mode II (rival battles, results, weekly rewards, titles, the server dialog), from the player's start.</summary>
+/// <summary>Online mode II (rival battles, results, weekly rewards, titles, the server dialog), from the player's start.</summary>
 public class OnlineBattleTests : GameTest
 {
 	/// <summary>Boots to the title and closes the login bonus and the first-time help.</summary>

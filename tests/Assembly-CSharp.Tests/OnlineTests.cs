@@ -10,7 +10,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 10: online mode I (the NCMB store, sign-up, profile, weekly re-registration, rankings), from the player's start.</summary>
+/// <summary>Online mode I (the NCMB store, sign-up, profile, weekly re-registration, rankings), from the player's start.</summary>
 public class OnlineTests : GameTest
 {
 	/// <summary>Boots to the title and closes the login bonus and the first-time help.</summary>

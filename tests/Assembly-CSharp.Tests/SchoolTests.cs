@@ -3,7 +3,7 @@ using StandInPlayer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: school select (Scene_SchoolEditSelect) and school edit (Scene_SchoolEdit), and SchoolData's rules.</summary>
+/// <summary>School select (Scene_SchoolEditSelect) and school edit (Scene_SchoolEdit), and SchoolData's rules.</summary>
 public class SchoolTests : GameTest
 {
 	/// <summary>From the start through the title (login bonus and first help closed) to the school select screen in a mode.</summary>
@@ -206,7 +206,7 @@ public class SchoolTests : GameTest
 		Assert.Contains("[Scene] BAT_SELECT", log);
 		Assert.Equal(4 * 9, GameSaveData.GetBatUseNum(0, GameSaveData.BAT_COLOR_TYPE.COLOR_0));
 		Assert.True(GameSaveData.IsEditSchoolData());
-		// what bat select hands back (issue 5's screen), then the uniform
+		// what bat select hands back, then the uniform
 		Run("call GameSaveData.SetSchoolEditSelectBatData 5 COLOR_1", "call SceneManager.NextScene SCHOOL_EDIT", "seconds 2");
 		Assert.Equal(new[] { 5, 1 }, new[] { plates[3].GetCharacterData().batNo, plates[3].GetCharacterData().batColor });
 		log = Run("call Scene_SchoolEdit.ClickUniformBtn", "seconds 2");

@@ -9,7 +9,7 @@ using Scene = SceneManager.SceneType;
 using Mode = GameSaveData.MainGameMode;
 using UI = UnityEngine.UI;
 
-/// <summary>Issue 3: the boot scene, scene switching and the title, from the player's start.</summary>
+/// <summary>The boot scene, scene switching and the title, from the player's start.</summary>
 public class TitleTests : GameTest
 {
 	/// <summary>Boots, takes the login bonus (its points dialog, then the calendar) and closes the first-time help.</summary>

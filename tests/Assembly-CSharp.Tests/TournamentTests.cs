@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Type = GameSaveData.TournamentType;
 
-/// <summary>Issue 9: the tournament, entered from the title through the event select, with the online profile set.</summary>
+/// <summary>The tournament, entered from the title through the event select, with the online profile set.</summary>
 public class TournamentTests : GameTest
 {
 	private const string SCENE = "SceneManager/Scene_Tournament(Clone)/";
@@ -231,7 +231,7 @@ public class TournamentTests : GameTest
 	}
 }
 
-/// <summary>Issue 9 offline: the server can't be reached.</summary>
+/// <summary>The tournament offline: the server can't be reached.</summary>
 public class TournamentOfflineTests : GameTest
 {
 	public TournamentOfflineTests() : base(true) { }
