@@ -129,7 +129,7 @@ public class DM : SingletonCustom<DM>
 		// ボタン作成
 		while( mButtonList.Count < mButtonNum )
 		{
-			GameObject obj = (GameObject)Instantiate( mButtonPrefab.gameObject );
+			GameObject obj = Instantiate( mButtonPrefab.gameObject );
 			obj.transform.SetParent( mButtonPrefab.transform.parent, false );
 			obj.name = BUTTON_BASE_NAME + mButtonList.Count;
 			obj.SetActive( true );
