@@ -180,6 +180,16 @@ public class OnlineTests : GameTest
 		Assert.Equal(SceneManager.SceneType.TITLE, SceneManager.Instance.GetNowScene());
 	}
 
+	[Fact]
+	public void ARetryAfterAFailedServerCheckSendsItAgain()
+	{
+		Player = new Player(Data, 1, true, s => Log.AppendLine(s));
+		ToOnline();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run("call NiftyNetwork.Retry", "seconds 3");
+		Assert.Equal(Scene_Online.STATE_TYPE.PROFILE, Online.StateType);
+	}
+
 	[Theory]
 	[InlineData("android_version", 3, "serverDialog", 0)]   // a newer version on the server: update
 	[InlineData("android_status", 1, "serverDialog", 1)]    // a message

@@ -776,6 +776,11 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 
     public void Retry()
     {
+        if ( this.AccessQueue.Count == 0 )
+        {
+            this.AccessInit( this.callbackData );
+            this.AccessEnqueue( this.NetworkKind );
+        }
         this.AccessStart();
     }
 
